@@ -17,6 +17,7 @@ namespace pelterio.Common
         /// <param name="sImeName">输入法名称</param>
         public void Open_IME(string sImeName)
         {
+            oInputPanel.Enabled = true;
         }
 
         /// <summary>
@@ -24,6 +25,7 @@ namespace pelterio.Common
         /// </summary>
         public void Close_IME()
         {
+            oInputPanel.Enabled = false;
         }
 
 
