@@ -359,7 +359,8 @@ namespace pelterio
         /// </summary>
         private void button_relogin_Click(object sender, System.EventArgs e)
         {
-            Close();
+            Hide();
+            GlobalManager.LoginForm.Show();
         }
 
         /// <summary>

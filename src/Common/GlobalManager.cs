@@ -57,13 +57,22 @@ namespace pelterio.Common
         #endregion
 
         #region 提示音
-        public static SoundPlayer okSound = new SoundPlayer(FlashName + "/ok.wav");
-        public static SoundPlayer errorSound = new SoundPlayer(FlashName + "/error.wav");
+        public static SoundPlayer okSound;
+        public static SoundPlayer errorSound;
         #endregion
 
         static GlobalManager()
         {
-            //读取配置文件
+            LoadSettings();
+        }
+
+        /// <summary>
+        /// 读取程序目录下的提示音及配置文件
+        /// </summary>
+        private static void LoadSettings()
+        {
+            okSound = new SoundPlayer(FlashName + "/ok.wav");
+            errorSound = new SoundPlayer(FlashName + "/error.wav");
             try
             {
                 XmlDocument xmlDoc = new XmlDocument();

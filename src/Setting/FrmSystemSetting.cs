@@ -147,6 +147,7 @@ namespace pelterio.Setting
 
 		private void button_regedit_Click(object sender, System.EventArgs e)
 		{
+			System.Diagnostics.Process.Start("regedit.exe","");
 		}
 
 		private void button_desktop_Click(object sender, System.EventArgs e)
@@ -156,6 +157,10 @@ namespace pelterio.Setting
 
 		private void button_return_Click(object sender, System.EventArgs e)
 		{			
+			if (!GlobalManager.MenuForm.Visible)
+			{
+				GlobalManager.LoginForm.Show();
+			}
 			Close();
 		}
 

@@ -63,8 +63,10 @@ void Answer(HttpListenerContext context)
                 byte[] file = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "startApp.exe"));
                 result = w =>
                 {
+                    w.WriteStartElement("startApp", "");
                     w.WriteElementString("value", "", Convert.ToBase64String(file));
                     w.WriteElementString("size", "", file.Length.ToString());
+                    w.WriteEndElement();
                 };
                 break;
             case "PrintPackingInfo":
