@@ -809,11 +809,11 @@ namespace pelterio
 			{
 				gbp_n_rightBadPiece = Decimal.Parse(textBox_rightBadPiece.Text);
 			}
-			if(gped_n_number_01 > 0)
+			if(gped_n_number_11 > 0)
 			{
 				// Fans are the piece total divided by the per-fan piece count, e.g. 30 / 12 = 2.5.
 				// When that count is zero or less, the value stays 0 and no division happens.
-				gbp_n_produceFan = (gbp_n_leftPiece + gbp_n_rightPiece)/gped_n_number_01;
+				gbp_n_produceFan = (gbp_n_leftPiece + gbp_n_rightPiece)/gped_n_number_11;
 			}
 			// Run needles are the needle factor times good pieces, e.g. 4 * (30 - 2) = 112.
 			gbp_n_runNeedle = got_n_number_16 * (gbp_n_leftPiece + gbp_n_rightPiece - gbp_n_leftBadPiece - gbp_n_rightBadPiece);

@@ -22,10 +22,15 @@ namespace pelterio.Tests
         public void WorkerOfTheDepartmentOpensTheFunction()
         {
             string code = Worker("M1 机工", 7, "机台甲班");
+            foreach (string machine in new[] { "M1 旧机台", "M1 机台" })
+            {
+                int id = Db.Insert("insert into gh_unit_list(gul_t_name) values(@p0)", machine);
+                Db.Insert("insert into gh_barcode_produce(gul_a_id,gbp_t_producePeople) values(@p0,'M1 机工')", id);
+            }
             FrmMachineProduce screen = Open<FrmMachineProduce>("button_produce_1_Click", code);
             Assert.NotNull(screen);
             Assert.True(screen.Visible);
-            Assert.Equal(new[] { code + "|M1 机工|机台甲班|" }, GlobalManager.UserList.ToArray());
+            Assert.Equal(new[] { code + "|M1 机工|机台甲班|M1 机台" }, GlobalManager.UserList.ToArray());
             Assert.Empty(Dialogs.Messages);
         }
 

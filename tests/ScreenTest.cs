@@ -92,6 +92,44 @@ namespace pelterio.Tests
         }
 
         /// <summary>
+        /// One roll (匹) of an order's product: its process data, a machine with a worksheet,
+        /// the question detail that carries the 8-character barcode and the inspection row.
+        /// </summary>
+        protected class Roll
+        {
+            public readonly int Id = Next();
+            public readonly int Machine;
+            public readonly int Worksheet;
+            public readonly int Question;
+            public readonly int Examine;
+            public readonly string Barcode;
+            public readonly string MachineName;
+
+            public Roll(decimal piecesPerFan = 12, decimal orderQuantity = 10, decimal hardLevel = 1.5m)
+            {
+                Barcode = "R" + Id.ToString("0000000");
+                MachineName = "M" + Id;
+                Db.Insert("insert into gh_order_tech_1(goi_a_id,gpl_a_id,got_n_number_01,got_n_number_11,got_n_number_16,got_n_produceNum,got_n_repairHardLevel) values(@p0,@p0,2400,@p1,4,@p2,@p3)",
+                    Id, piecesPerFan, orderQuantity, hardLevel);
+                Machine = Db.Insert("insert into gh_unit_list(gul_t_code,gul_t_name,gsi_i_produceSample) values(@p0,@p0,0)", MachineName);
+                Worksheet = Db.Insert("insert into gh_worksheet_main(gul_a_id,goi_a_id,gpl_a_id) values(@p0,@p1,@p1)", Machine, Id);
+                Question = Db.Insert("insert into gh_qzl_questiondetail(goi_a_id,gpl_a_id,gqqd_t_fan,gpl_t_code,gpl_t_colorNo,gqqd_t_machine,gped_t_barcode) values(@p0,@p0,'1',@p1,'C1',@p2,@p3)",
+                    Id, "P" + Id, MachineName, Barcode);
+                Examine = Db.Insert("insert into gh_product_examinedetail(goi_a_id,gpl_a_id,gped_t_fan,gped_t_barcode,goi_t_code,gpl_t_code,gpl_t_colorNo) values(@p0,@p0,'1',@p1,@p2,@p3,'C1')",
+                    Id, Barcode, "O" + Id, "P" + Id);
+            }
+
+            /// <summary>
+            /// Records pieces made by a worker of the shift, as 机台生产 stores them.
+            /// </summary>
+            public int Produced(string shift, decimal pieces, decimal runNeedles)
+            {
+                return Db.Insert("insert into gh_barcode_produce(goi_a_id,gpl_a_id,gob_n_fan,gob_t_barcode,gped_a_id,gbp_t_group,gbp_t_producePeople,gbp_n_leftPiece,gbp_n_rightPiece,gbp_n_runNeedle) values(@p0,@p0,1,@p1,@p2,@p3,@p4,@p5,0,@p6)",
+                    Id, Barcode, Examine, shift, shift + "工", pieces, runNeedles);
+            }
+        }
+
+        /// <summary>
         /// Signs the worker in on the function menu with a function's button and returns the
         /// screen it opened.
         /// </summary>
