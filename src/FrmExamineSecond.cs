@@ -630,8 +630,8 @@ namespace pelterio
             // An aggregate without GROUP BY always returns one row, with NULL sum and min when
             // nothing matches. So the null checks below, not the row count, decide whether a shift
             // took part. The group filter matches any group text containing the shift name.
-            DataSet dataSet_RunNeedleA = GlobalManager.GetDataSetFromDB("select sum(gbp_n_runNeedle) as gbp_n_runNeedle,min(gbp_a_id) as gbp_a_id from gh_barcode_produce where gped_a_id = " + gped_a_id.ToString() + " and gob_t_barcode = '" + barcode + "' and gbp_t_group like '%A班%'", "RunNeedleA", "helloyb");
-            DataSet dataSet_RunNeedleB = GlobalManager.GetDataSetFromDB("select sum(gbp_n_runNeedle) as gbp_n_runNeedle,min(gbp_a_id) as gbp_a_id from gh_barcode_produce where gped_a_id = " + gped_a_id.ToString() + " and gob_t_barcode = '" + barcode + "' and gbp_t_group like '%B班%'", "RunNeedleB", "helloyb");
+            DataSet dataSet_RunNeedleA = GlobalManager.GetDataSetFromDB("select sum(gbp_n_runNeedle) as gbp_n_runNeedle,min(gbp_a_id) as gbp_a_id from gh_barcode_produce where gped_a_id = " + gped_a_id.ToString() + " and gob_t_barcode = '" + barcode + "' and (gbp_t_group like '%A班%' or gbp_t_group like '%甲班%')", "RunNeedleA", "helloyb");
+            DataSet dataSet_RunNeedleB = GlobalManager.GetDataSetFromDB("select sum(gbp_n_runNeedle) as gbp_n_runNeedle,min(gbp_a_id) as gbp_a_id from gh_barcode_produce where gped_a_id = " + gped_a_id.ToString() + " and gob_t_barcode = '" + barcode + "' and (gbp_t_group like '%B班%' or gbp_t_group like '%乙班%')", "RunNeedleB", "helloyb");
             if (dataSet_RunNeedleA.Tables["RunNeedleA"].Rows.Count > 0)
             {
                 if (!GlobalManager.IsObjectNullOrEmpty(dataSet_RunNeedleA.Tables["RunNeedleA"].Rows[0]["gbp_n_runNeedle"]))
@@ -681,9 +681,9 @@ namespace pelterio
 
             // The examine date is stored with style 23 (yyyy-MM-dd, no time). It therefore
             // compares equal to sServerTime in IsSendExamineDataOk when the same day is entered
-            // again. gped_d_repairBadpoint uses only the first-check count times the hard level:
-            // level 1.5 with 3 defects gives 4.5, rounded to 4.
-            sql = "update gh_product_examinedetail set gped_d_middle_update = getDate(),gped_t_middle_examinePeople = '" + (GlobalManager.UserName ?? string.Empty).Replace("'", "''") + "',gped_d_middle_examine = convert(varchar(100),getDate(),23),gped_n_badpoint2 = '" + gped_n_badpoint2.ToString() + "',gped_n_middle_remark = '',gped_n_repairHardLevel = '" + got_n_repairHardLevel.ToString() + "',gped_d_repairBadpoint_1 = '" + gped_d_repairBadpoint2_1.ToString() + "',gped_d_repairBadpoint_2 = '" + gped_d_repairBadpoint2_2.ToString() + "',gped_d_repairBadpoint = '" + decimal.Round(got_n_repairHardLevel * gped_n_badpoint1, 0).ToString() + "',gped_n_badpoint = '" + gob_n_badpoint.ToString() + "',gped_d_repairPeople = '" + gped_d_repairPeople_comboBox.Text.Replace("'", "''") + "',gped_d_repair = convert(varchar(100),getDate(),23) where gped_a_id = " + gped_a_id.ToString();
+            // again. gped_d_repairBadpoint is the combined total times the hard level: level 1.5
+            // with 3 + 4 defects gives 10.5, rounded to 10.
+            sql = "update gh_product_examinedetail set gped_d_middle_update = getDate(),gped_t_middle_examinePeople = '" + (GlobalManager.UserName ?? string.Empty).Replace("'", "''") + "',gped_d_middle_examine = convert(varchar(100),getDate(),23),gped_n_badpoint2 = '" + gped_n_badpoint2.ToString() + "',gped_n_middle_remark = '',gped_n_repairHardLevel = '" + got_n_repairHardLevel.ToString() + "',gped_d_repairBadpoint_1 = '" + gped_d_repairBadpoint2_1.ToString() + "',gped_d_repairBadpoint_2 = '" + gped_d_repairBadpoint2_2.ToString() + "',gped_d_repairBadpoint = '" + decimal.Round(got_n_repairHardLevel * gob_n_badpoint, 0).ToString() + "',gped_n_badpoint = '" + gob_n_badpoint.ToString() + "',gped_d_repairPeople = '" + gped_d_repairPeople_comboBox.Text.Replace("'", "''") + "',gped_d_repair = convert(varchar(100),getDate(),23) where gped_a_id = " + gped_a_id.ToString();
             GlobalManager.ExecuteUpdate(sql, "helloyb");
 
             // Each shift's whole share is written to the lowest-id row of that shift, the min

@@ -107,16 +107,27 @@ namespace pelterio.Tests
 
             public Roll(decimal piecesPerFan = 12, decimal orderQuantity = 10, decimal hardLevel = 1.5m)
             {
-                Barcode = "R" + Id.ToString("0000000");
                 MachineName = "M" + Id;
                 Db.Insert("insert into gh_order_tech_1(goi_a_id,gpl_a_id,got_n_number_01,got_n_number_11,got_n_number_16,got_n_produceNum,got_n_repairHardLevel) values(@p0,@p0,2400,@p1,4,@p2,@p3)",
                     Id, piecesPerFan, orderQuantity, hardLevel);
                 Machine = Db.Insert("insert into gh_unit_list(gul_t_code,gul_t_name,gsi_i_produceSample) values(@p0,@p0,0)", MachineName);
                 Worksheet = Db.Insert("insert into gh_worksheet_main(gul_a_id,goi_a_id,gpl_a_id) values(@p0,@p1,@p1)", Machine, Id);
-                Question = Db.Insert("insert into gh_qzl_questiondetail(goi_a_id,gpl_a_id,gqqd_t_fan,gpl_t_code,gpl_t_colorNo,gqqd_t_machine,gped_t_barcode) values(@p0,@p0,'1',@p1,'C1',@p2,@p3)",
-                    Id, "P" + Id, MachineName, Barcode);
-                Examine = Db.Insert("insert into gh_product_examinedetail(goi_a_id,gpl_a_id,gped_t_fan,gped_t_barcode,goi_t_code,gpl_t_code,gpl_t_colorNo) values(@p0,@p0,'1',@p1,@p2,@p3,'C1')",
-                    Id, Barcode, "O" + Id, "P" + Id);
+                Barcode = AddFan(1);
+                Question = (int)Db.Scalar("select max(gqqd_a_id) from gh_qzl_questiondetail");
+                Examine = (int)Db.Scalar("select max(gped_a_id) from gh_product_examinedetail");
+            }
+
+            /// <summary>
+            /// Another roll of the same order and product; returns its barcode.
+            /// </summary>
+            public string AddFan(int fan)
+            {
+                string barcode = "R" + Id.ToString("00000") + fan.ToString("00");
+                Db.Insert("insert into gh_qzl_questiondetail(goi_a_id,gpl_a_id,gqqd_t_fan,gpl_t_code,gpl_t_colorNo,gqqd_t_machine,gped_t_barcode) values(@p0,@p0,@p1,@p2,'C1',@p3,@p4)",
+                    Id, fan, "P" + Id, MachineName, barcode);
+                Db.Insert("insert into gh_product_examinedetail(goi_a_id,gpl_a_id,gped_t_fan,gped_t_barcode,goi_t_code,gpl_t_code,gpl_t_colorNo) values(@p0,@p0,@p1,@p2,@p3,@p4,'C1')",
+                    Id, fan, barcode, "O" + Id, "P" + Id);
+                return barcode;
             }
 
             /// <summary>
