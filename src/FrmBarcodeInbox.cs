@@ -90,10 +90,10 @@ namespace pelterio
                     }
 
                     //生成箱单编码
-                    myData = GlobalManager.GetDataSetFromDB("select top 1 gpid_t_place_boxcode from gh_product_incomedetail where gpid_t_place_boxcode like '" + EscapeSqlText(GlobalManager.Place) + "%' order by gpid_d_inbox desc", "Boxcode", "YOUR_SERVICE_KEY");
-                    // The box label code is the place followed by a number. The query returns only
-                    // the latest packed row for this place, and the next number is that row's
-                    // number plus one. When there is no row, the next number is 1.
+                    myData = GlobalManager.GetDataSetFromDB("select gpid_t_place_boxcode from gh_product_incomedetail where gpid_t_place_boxcode like '" + EscapeSqlText(GlobalManager.Place) + "%' order by gpid_d_inbox desc", "Boxcode", "YOUR_SERVICE_KEY");
+                    // The box label code is the place followed by a number. The query returns every
+                    // packed row for this place, and the next number is the largest number plus
+                    // one. When there is no row, the next number is 1.
                     int iBoxIndex = 0;
                     //最大箱单编码
                     if (null != myData)

@@ -34,6 +34,9 @@ namespace pelterio
         private System.Windows.Forms.Button button_cut_edge;
         private System.Windows.Forms.Button button_sampleProduce;
         private System.Windows.Forms.Button button_repairBadpoint;
+        private System.Windows.Forms.Button button_barcode_income;
+        private System.Windows.Forms.Button button_barcode_outcome;
+        private System.Windows.Forms.Button button_barcode_inbox;
         [DllImport("GPIODLL.dll", CharSet = CharSet.Auto)]
         public static extern bool setRegStatus(byte ch, bool Flag);
         [DllImport("GPIODLL.dll", CharSet = CharSet.Auto)]
@@ -104,6 +107,9 @@ namespace pelterio
             this.button_cut_edge = new System.Windows.Forms.Button();
             this.button_sampleProduce = new System.Windows.Forms.Button();
             this.button_repairBadpoint = new System.Windows.Forms.Button();
+            this.button_barcode_income = new System.Windows.Forms.Button();
+            this.button_barcode_outcome = new System.Windows.Forms.Button();
+            this.button_barcode_inbox = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // mainMenu1
@@ -275,6 +281,36 @@ namespace pelterio
             this.button_repairBadpoint.Click += new System.EventHandler(this.button_repairBadpoint_Click);
             this.button_repairBadpoint.KeyDown += new System.Windows.Forms.KeyEventHandler(this.button_repairBadpoint_KeyDown);
             // 
+            // button_barcode_income
+            // 
+            this.button_barcode_income.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
+            this.button_barcode_income.Location = new System.Drawing.Point(162, 161);
+            this.button_barcode_income.Name = "button_barcode_income";
+            this.button_barcode_income.Size = new System.Drawing.Size(75, 48);
+            this.button_barcode_income.TabIndex = 24;
+            this.button_barcode_income.Text = "条码入库";
+            this.button_barcode_income.Click += new System.EventHandler(this.button_barcode_income_Click);
+            // 
+            // button_barcode_outcome
+            // 
+            this.button_barcode_outcome.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
+            this.button_barcode_outcome.Location = new System.Drawing.Point(162, 215);
+            this.button_barcode_outcome.Name = "button_barcode_outcome";
+            this.button_barcode_outcome.Size = new System.Drawing.Size(75, 48);
+            this.button_barcode_outcome.TabIndex = 25;
+            this.button_barcode_outcome.Text = "条码出库";
+            this.button_barcode_outcome.Click += new System.EventHandler(this.button_barcode_outcome_Click);
+            // 
+            // button_barcode_inbox
+            // 
+            this.button_barcode_inbox.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
+            this.button_barcode_inbox.Location = new System.Drawing.Point(82, 269);
+            this.button_barcode_inbox.Name = "button_barcode_inbox";
+            this.button_barcode_inbox.Size = new System.Drawing.Size(75, 48);
+            this.button_barcode_inbox.TabIndex = 26;
+            this.button_barcode_inbox.Text = "条码装箱";
+            this.button_barcode_inbox.Click += new System.EventHandler(this.button_barcode_inbox_Click);
+            // 
             // FrmMenu
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
@@ -282,6 +318,9 @@ namespace pelterio
             this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(240, 320);
             this.ControlBox = false;
+            this.Controls.Add(this.button_barcode_inbox);
+            this.Controls.Add(this.button_barcode_outcome);
+            this.Controls.Add(this.button_barcode_income);
             this.Controls.Add(this.button_repairBadpoint);
             this.Controls.Add(this.button_sampleProduce);
             this.Controls.Add(this.button_cut_edge);
@@ -704,6 +743,63 @@ namespace pelterio
                 textBox_userCode.Focus();
 
                 FrmMaterialOutcome frm = new FrmMaterialOutcome();
+                frm.Show();
+            }
+        }
+
+        /// <summary>
+        /// 条码入库
+        /// </summary>
+        private void button_barcode_income_Click(object sender, System.EventArgs e)
+        {
+            if (!GlobalManager.IsNetConnected())
+            {
+                GlobalManager.ShowMessage("网络尚未连接，请稍后再试");
+                return;
+            }
+
+            gbi_a_id = "(12)";
+            if (IsLoginOk())
+            {
+                FrmBarcodeIncome frm = new FrmBarcodeIncome();
+                frm.Show();
+            }
+        }
+
+        /// <summary>
+        /// 条码出库
+        /// </summary>
+        private void button_barcode_outcome_Click(object sender, System.EventArgs e)
+        {
+            if (!GlobalManager.IsNetConnected())
+            {
+                GlobalManager.ShowMessage("网络尚未连接，请稍后再试");
+                return;
+            }
+
+            gbi_a_id = "(12)";
+            if (IsLoginOk())
+            {
+                FrmBarcodeOutcome frm = new FrmBarcodeOutcome();
+                frm.Show();
+            }
+        }
+
+        /// <summary>
+        /// 条码装箱
+        /// </summary>
+        private void button_barcode_inbox_Click(object sender, System.EventArgs e)
+        {
+            if (!GlobalManager.IsNetConnected())
+            {
+                GlobalManager.ShowMessage("网络尚未连接，请稍后再试");
+                return;
+            }
+
+            gbi_a_id = "(12)";
+            if (IsLoginOk())
+            {
+                FrmBarcodeInbox frm = new FrmBarcodeInbox();
                 frm.Show();
             }
         }

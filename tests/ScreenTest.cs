@@ -39,6 +39,8 @@ namespace pelterio.Tests
                 GlobalManager.LoginForm.Show();
             });
             GlobalManager.PrintIp = "127.0.0.3";
+            GlobalManager.Place = "A";
+            GlobalManager.InboxBarCode = string.Empty;
             GlobalManager.SqlService.Url = AppFixture.ServiceUrl;
         }
 
