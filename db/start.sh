@@ -4,6 +4,7 @@
 #   db/start.sh [folder] [database port] [service port] [data file ...]
 # The folder keeps the database, the service, their logs and pid files, and the printed labels.
 set -e
+PATH=$PATH:/usr/sbin
 top=$(cd "$(dirname "$0")/.." && pwd)
 dir=${1:-${TMPDIR:-/tmp}/pelterio}
 db_port=${2:-3307}

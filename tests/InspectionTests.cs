@@ -65,6 +65,16 @@ namespace pelterio.Tests
 
             Scan(screen, roll.Barcode);
             Assert.Equal("检验: E1 初检 " + ((DateTime)row["today"]).ToString("yyyy-MM-dd") + " 7疵点", Get<Label>(screen, "label_examineInfo").Text);
+
+            FrmExamineFirst other = Open<FrmExamineFirst>("button_examine_1_Click", Worker("E3 初检", 9));
+            Scan(other, roll.Barcode);
+            Ui(() =>
+            {
+                Type(other, "gped_n_badpoint1_textBox", "1");
+                Key(other, "gped_n_badpoint1_textBox_KeyDown", Keys.Return);
+            });
+            Assert.Equal("已检验，不能重复录入", Dialogs.Messages.Last());
+            Assert.Equal(7m, Examined(roll)["gped_n_badpoint1"]);
         }
 
         [Fact]

@@ -38,9 +38,12 @@ namespace pelterio.Tests
                 Type(screen, "gmid_d_num_textBox", "181");
                 Key(screen, "gmid_t_storePosition_textBox_KeyDown", Keys.Return);
                 Type(screen, "gmid_d_num_textBox", "100");
+                Type(screen, "gmid_t_storePosition_textBox", "0521");
+                Key(screen, "gmid_t_storePosition_textBox_KeyDown", Keys.Return);
+                Type(screen, "gmid_t_storePosition_textBox", "05");
                 Key(screen, "gmid_t_storePosition_textBox_KeyDown", Keys.Return);
             });
-            Assert.Equal(new[] { "缸号不能为空", "入库数量超出范围", "发送数据成功" }, Dialogs.Messages);
+            Assert.Equal(new[] { "缸号不能为空", "入库数量超出范围", "入库库位不在范围内", "发送数据成功" }, Dialogs.Messages);
 
             DataTable details = Db.Rows("select * from gh_material_incomedetail where gsi_a_id = @p0 order by gmid_a_id", stockInput);
             Assert.Equal(new[] { 30m, 70m }, details.Rows.Cast<DataRow>().Select(r => (decimal)r["gmid_d_num"]));

@@ -131,6 +131,42 @@ namespace pelterio.Tests
         }
 
         [Fact]
+        public void FirstPieceIsConfirmedOncePerMachine()
+        {
+            Roll roll = new Roll();
+            string leader = Worker("F3 班长", 7, "机台甲班", "班长");
+            Confirm(roll, leader);
+            Confirm(new Roll(), leader);
+            FrmFirstConfirm screen = Open<FrmFirstConfirm>("button_confirm_1_Click", leader);
+            Ui(() =>
+            {
+                Type(screen, "textBox_barcode", roll.AddFan(2));
+                Key(screen, "textBox_barcode_KeyDown", Keys.Return);
+                foreach (string check in new[] { "checkBox_confirmItem_1", "checkBox_confirmItem_2", "checkBox_confirmItem_3", "checkBox_confirmItem_4" })
+                {
+                    Get<CheckBox>(screen, check).Checked = true;
+                }
+                Click(screen, "button_sendConfirmData_Click");
+            });
+            Assert.Equal(new[] { "发送数据成功", "发送数据成功", "机台首匹已录入，不能重复" }, Dialogs.Messages);
+        }
+
+        [Fact]
+        public void BadOrFractionalPiecesAreCheckedBeforeSending()
+        {
+            Roll roll = new Roll(piecesPerFan: 12);
+            Confirm(roll, Worker("P4 班长", 7, "机台甲班", "班长"));
+            string worker = Worker("P5 机工", 7, "机台甲班");
+            Produce(roll, worker, "3", "", "4", "");
+            Dialogs.Answer = DialogResult.No;
+            Produce(roll, worker, "2.5", "", "", "");
+            Dialogs.Answer = DialogResult.Yes;
+            Produce(roll, worker, "2.5", "", "", "");
+            Assert.Equal(new[] { "发送数据成功", "不良条数不能超过生产条数", "良品条数不是整数，确定录入？", "良品条数不是整数，确定录入？", "发送数据成功" }, Dialogs.Messages);
+            Assert.Equal(2.5m, Db.Scalar("select sum(gbp_n_leftPiece) from gh_barcode_produce where gped_a_id = @p0", roll.Examine));
+        }
+
+        [Fact]
         public void SampleProductionRecordsPatternsAndMachineNeedles()
         {
             string name = "样" + Next();

@@ -111,6 +111,27 @@ namespace pelterio.Tests
         }
 
         [Fact]
+        public void BoxingKeepsToThePlanAndOneCustomer()
+        {
+            int product = Next();
+            int unplanned = Next();
+            Db.Insert("insert into gh_outcome_plan(gpl_a_id,gop_t_place,gop_n_num) values(@p0,'A',50)", product);
+            Db.Insert("insert into gh_product_outcomedetail(gpl_a_id,gpod_t_place,gpod_d_outcomeMeter) values(@p0,'A',20)", product);
+            string first = Received(product, 20);
+            string over = Received(product, 31);
+            string elsewhere = Received(unplanned, 10);
+            string customer = Received(product, 5);
+            Db.Insert("update gh_product_incomedetail set gcl_a_id = 2 where gpid_t_queryCode = @p0", customer);
+            FrmBarcodeInbox screen = Open<FrmBarcodeInbox>("button_barcode_inbox_Click");
+            foreach (string package in new[] { first, over, elsewhere, customer })
+            {
+                Scan(screen, package);
+            }
+            Assert.Equal(new[] { "出货数量超过计划", "没有对应的出货计划", "必须为同一客户" }, Dialogs.Messages);
+            Assert.Equal(1L, Db.Scalar("select count(*) from gh_product_incomedetail where gpid_t_C_NO = @p0", Get<TextBox>(screen, "textBox_inboxCode").Text));
+        }
+
+        [Fact]
         public void BarcodeShipmentShipsEachBoxOnce()
         {
             int product = Next();
@@ -122,10 +143,13 @@ namespace pelterio.Tests
             DataRow header = Db.Rows("select * from gh_product_outcome where gpo_t_code = @p0", code).Rows[0];
             Assert.Equal(header["gpo_a_id"], Db.Scalar("select ID from gh_product_outcome_seq"));
 
+            string elsewhere = "6E" + Next();
+            Received(product, 10, elsewhere, "B", "B1");
             Scan(screen, box);
             Scan(screen, box);
             Scan(screen, "6NOSUCH");
-            Assert.Equal(new[] { "箱单条码已发货", "箱单条码不正确" }, Dialogs.Messages);
+            Scan(screen, elsewhere);
+            Assert.Equal(new[] { "箱单条码已发货", "箱单条码不正确", "必须发往同一地点" }, Dialogs.Messages);
             DataTable details = Db.Rows("select * from gh_product_outcomedetail where gpo_a_id = @p0", header["gpo_a_id"]);
             Assert.Equal(new[] { box, box }, details.Rows.Cast<DataRow>().Select(r => r["gpod_C_NO"]));
             Assert.Equal(new[] { 40m, 30m }, details.Rows.Cast<DataRow>().Select(r => (decimal)r["gpod_d_outcomeMeter"]));
