@@ -11,14 +11,6 @@ namespace pelterio.Tests
 {
     public class InspectionTests : ScreenTest
     {
-        static void Scan(Form screen, string barcode)
-        {
-            Ui(() =>
-            {
-                Type(screen, "textBox_barcode", barcode);
-                Key(screen, "textBox_barcode_KeyDown", Keys.Return);
-            });
-        }
 
         static DataRow Examined(Roll roll)
         {

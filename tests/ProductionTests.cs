@@ -28,15 +28,6 @@ namespace pelterio.Tests
             return screen;
         }
 
-        static void Scan(Form screen, string barcode)
-        {
-            Ui(() =>
-            {
-                Type(screen, "textBox_barcode", barcode);
-                Key(screen, "textBox_barcode_KeyDown", Keys.Return);
-            });
-        }
-
         [Fact]
         public void ShiftLeaderConfirmsTheMachinesFirstPiece()
         {

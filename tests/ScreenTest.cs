@@ -83,6 +83,19 @@ namespace pelterio.Tests
         }
 
         /// <summary>
+        /// Types the barcode into the screen's barcode box and presses Enter, as the
+        /// 127.0.0.3 handheld's scanner does.
+        /// </summary>
+        protected static void Scan(Form screen, string barcode)
+        {
+            Ui(() =>
+            {
+                Type(screen, "textBox_barcode", barcode);
+                Key(screen, "textBox_barcode_KeyDown", Keys.Return);
+            });
+        }
+
+        /// <summary>
         /// A worker of the department whose password is 1234; returns the worker's code.
         /// </summary>
         protected static string Worker(string name, int department, string group = "", string position = "")

@@ -15,15 +15,6 @@ namespace pelterio.Tests
             return Open<T>(button, Worker("H" + Next(), 12));
         }
 
-        static void Scan(Form screen, string barcode)
-        {
-            Ui(() =>
-            {
-                Type(screen, "textBox_barcode", barcode);
-                Key(screen, "textBox_barcode_KeyDown", Keys.Return);
-            });
-        }
-
         /// <summary>
         /// A package of the product as the lacing view lists it, in pieces of the given meters.
         /// </summary>
