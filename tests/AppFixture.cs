@@ -64,8 +64,12 @@ namespace pelterio.Tests
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            while (null == GlobalManager.LoginForm || !GlobalManager.LoginForm.Visible)
+            for (int i = 0; null == GlobalManager.LoginForm || !GlobalManager.LoginForm.Visible; i++)
             {
+                if (i > 1200)
+                {
+                    throw new TimeoutException("the login screen did not come up");
+                }
                 Thread.Sleep(50);
             }
             Dialogs.Start();
