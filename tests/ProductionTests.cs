@@ -14,10 +14,15 @@ namespace pelterio.Tests
         /// </summary>
         static FrmFirstConfirm Confirm(Roll roll, string code)
         {
+            return Confirm(roll.Barcode, code);
+        }
+
+        static FrmFirstConfirm Confirm(string barcode, string code)
+        {
             FrmFirstConfirm screen = Open<FrmFirstConfirm>("button_confirm_1_Click", code);
             Ui(() =>
             {
-                Type(screen, "textBox_barcode", roll.Barcode);
+                Type(screen, "textBox_barcode", barcode);
                 Key(screen, "textBox_barcode_KeyDown", Keys.Return);
                 foreach (string check in new[] { "checkBox_confirmItem_1", "checkBox_confirmItem_2", "checkBox_confirmItem_3", "checkBox_confirmItem_4" })
                 {
@@ -128,17 +133,7 @@ namespace pelterio.Tests
             string leader = Worker("F3 班长", 7, "机台甲班", "班长");
             Confirm(roll, leader);
             Confirm(new Roll(), leader);
-            FrmFirstConfirm screen = Open<FrmFirstConfirm>("button_confirm_1_Click", leader);
-            Ui(() =>
-            {
-                Type(screen, "textBox_barcode", roll.AddFan(2));
-                Key(screen, "textBox_barcode_KeyDown", Keys.Return);
-                foreach (string check in new[] { "checkBox_confirmItem_1", "checkBox_confirmItem_2", "checkBox_confirmItem_3", "checkBox_confirmItem_4" })
-                {
-                    Get<CheckBox>(screen, check).Checked = true;
-                }
-                Click(screen, "button_sendConfirmData_Click");
-            });
+            Confirm(roll.AddFan(2), leader);
             Assert.Equal(new[] { "发送数据成功", "发送数据成功", "机台首匹已录入，不能重复" }, Dialogs.Messages);
         }
 
