@@ -421,6 +421,9 @@ namespace pelterio
                 button_cut_edge.Enabled = true;
                 button_sampleProduce.Enabled = true;
                 button_repairBadpoint.Enabled = true;
+                button_barcode_income.Enabled = true;
+                button_barcode_outcome.Enabled = true;
+                button_barcode_inbox.Enabled = true;
 
                 GlobalManager.ScanText = string.Empty;
             }
@@ -500,9 +503,18 @@ namespace pelterio
                     GlobalManager.UserMachine = dataSet.Tables["User"].Rows[0]["gul_t_name"].ToString();
                 }
 
-                //1,用户没有重复登陆则添加
+                //1,用户重复登陆则替换，否则添加
                 string sInfo = GlobalManager.UserCode + "|" + GlobalManager.UserName + "|" + GlobalManager.UserGroup + "|" + GlobalManager.UserMachine;
-                if (!GlobalManager.UserList.Contains(sInfo))
+                bool bFound = false;
+                for (int i = 0; i < GlobalManager.UserList.Count && !bFound; i++)
+                {
+                    if (GlobalManager.UserList[i].ToString().Split('|')[0] == GlobalManager.UserCode)
+                    {
+                        GlobalManager.UserList[i] = sInfo;
+                        bFound = true;
+                    }
+                }
+                if (!bFound)
                 {
                     GlobalManager.UserList.Add(sInfo);
                 }
@@ -761,6 +773,9 @@ namespace pelterio
             gbi_a_id = "(12)";
             if (IsLoginOk())
             {
+                button_barcode_income.Enabled = false;
+                textBox_userCode.Focus();
+
                 FrmBarcodeIncome frm = new FrmBarcodeIncome();
                 frm.Show();
             }
@@ -780,6 +795,9 @@ namespace pelterio
             gbi_a_id = "(12)";
             if (IsLoginOk())
             {
+                button_barcode_outcome.Enabled = false;
+                textBox_userCode.Focus();
+
                 FrmBarcodeOutcome frm = new FrmBarcodeOutcome();
                 frm.Show();
             }
@@ -799,6 +817,9 @@ namespace pelterio
             gbi_a_id = "(12)";
             if (IsLoginOk())
             {
+                button_barcode_inbox.Enabled = false;
+                textBox_userCode.Focus();
+
                 FrmBarcodeInbox frm = new FrmBarcodeInbox();
                 frm.Show();
             }

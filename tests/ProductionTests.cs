@@ -153,6 +153,20 @@ namespace pelterio.Tests
         }
 
         [Fact]
+        public void ChangePeopleReachesTheOtherWorkerAfterOneProducedAndSignedInAgain()
+        {
+            Roll roll = new Roll();
+            Confirm(roll, Worker("P6 班长", 7, "机台甲班", "班长"));
+            Open<FrmMachineProduce>("button_produce_1_Click", Worker("P7 机工", 7, "机台甲班"));
+            string worker = Worker("P8 机工", 7, "机台乙班");
+            Produce(roll, worker, "1", "0", "", "");
+            FrmSampleProduce screen = Open<FrmSampleProduce>("button_sampleProduce_Click", worker);
+            Ui(() => Click(screen, "button_changePeople_Click"));
+            Assert.Equal("P7 机工", Get<Button>(screen, "button_changePeople").Text);
+            Assert.Equal(2, GlobalManager.UserList.Count);
+        }
+
+        [Fact]
         public void SampleProductionRecordsPatternsAndMachineNeedles()
         {
             string name = "样" + Next();
