@@ -61,7 +61,8 @@ namespace pelterio
                         DataRow row = myData.Tables["InboxSeq"].Rows[0];
                         int num = int.Parse(row["ID"].ToString());
                         // The update below matches on the old ID read here, and writes the new ID
-                        // and the new PAGE_CODE together.
+                        // and the new PAGE_CODE together. When no row matches, another handheld
+                        // took the number first and the box gets none.
                         this.id = num + 1;  //新ID
                         // The date comes from the database server's getDate(), not from the
                         // handheld's clock.
@@ -83,7 +84,10 @@ namespace pelterio
                             this.newPageCode = serverDate + tmpPageCode.Substring(tmpPageCode.Length - 3, 3);
                         }
                         //更新数据库
-                        GlobalManager.ExecuteUpdate("update gh_product_inbox_seq set ID = '" + this.id + "', PAGE_CODE = '" + this.newPageCode + "' where ID = '" + num + "'", "YOUR_SERVICE_KEY");
+                        if (GlobalManager.ExecuteUpdate("update gh_product_inbox_seq set ID = '" + this.id + "', PAGE_CODE = '" + this.newPageCode + "' where ID = '" + num + "'", "YOUR_SERVICE_KEY") < 1)
+                        {
+                            throw new Exception("箱单编号已被使用");
+                        }
                         // The "6" prefix is part of the stored box number. That number is written
                         // to gpid_t_C_NO for each package and used by the total and print queries.
                         textBox_inboxCode.Text = "6" + this.newPageCode;
@@ -268,15 +272,15 @@ namespace pelterio
                             {
                                 // An empty field is left out together with its separator, so later
                                 // fields move left.
-                                sPackingArray[i] = sPackingArray[i].ToString() + "|" + item["gpl_t_colorNo"].ToString();
+                                sPackingArray[i] = sPackingArray[i] + "|" + item["gpl_t_colorNo"].ToString();
                             }
                             if (!GlobalManager.IsObjectNullOrEmpty(item["gpl_t_RL"]))
                             {
-                                sPackingArray[i] = sPackingArray[i].ToString() + "|" + item["gpl_t_RL"].ToString();
+                                sPackingArray[i] = sPackingArray[i] + "|" + item["gpl_t_RL"].ToString();
                             }
                             if (!GlobalManager.IsObjectNullOrEmpty(item["Barcode"]))
                             {
-                                sPackingArray[i] = sPackingArray[i].ToString() + "|" + item["Barcode"].ToString();
+                                sPackingArray[i] = sPackingArray[i] + "|" + item["Barcode"].ToString();
                             }
                             if (!GlobalManager.IsObjectNullOrEmpty(item["TotalMeter"]))
                             {
@@ -284,7 +288,7 @@ namespace pelterio
                                 // rounded. For example, two packages of 10.04 m print as 10.0M
                                 // each and 20.1M in total.
                                 envDecimal01 += decimal.Parse(item["TotalMeter"].ToString());
-                                sPackingArray[i] = sPackingArray[i].ToString() + "|" + Decimal.Round(decimal.Parse(item["TotalMeter"].ToString()), 1).ToString() + "M";
+                                sPackingArray[i] = sPackingArray[i] + "|" + Decimal.Round(decimal.Parse(item["TotalMeter"].ToString()), 1).ToString() + "M";
                             }
                             i++;
                         }

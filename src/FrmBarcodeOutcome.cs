@@ -88,12 +88,16 @@ namespace pelterio
                         newPageCode = zysj + "001";
                     }
 
-                    // The customer id is still -1 at this point; it is only fixed by the first
-                    // accepted scan.
-                    GlobalManager.ExecuteUpdate("insert into gh_product_outcome(gpo_a_id,gpo_t_code,gpo_da_outcome,gcl_a_id,gsl_a_id,gpo_t_principal,gpo_i_verify_state) values('" + id + "','" + EscapeSql(newPageCode) + "',CONVERT(varchar(100), GETDATE(), 23),'" + gcl_a_id + "',2,'" + EscapeSql(GlobalManager.UserName) + "',0)", "helloyb");
                     // The sequence row is matched on the ID that was read, so it moves from that
-                    // value to the new one.
-                    GlobalManager.ExecuteUpdate("update gh_product_outcome_seq set ID = '" + id + "', PAGE_CODE = '" + EscapeSql(newPageCode) + "' where ID = '" + queryStockInSeq + "'", "helloyb");
+                    // value to the new one. When no row matches, another handheld took the
+                    // number first and no header is written.
+                    if (GlobalManager.ExecuteUpdate("update gh_product_outcome_seq set ID = '" + id + "', PAGE_CODE = '" + EscapeSql(newPageCode) + "' where ID = '" + queryStockInSeq + "'", "helloyb") < 1)
+                    {
+                        throw new Exception("出库单编号已被使用");
+                    }
+                    // The customer id is still -1 at this point; the first accepted scan sets it
+                    // on the header.
+                    GlobalManager.ExecuteUpdate("insert into gh_product_outcome(gpo_a_id,gpo_t_code,gpo_da_outcome,gcl_a_id,gsl_a_id,gpo_t_principal,gpo_i_verify_state) values('" + id + "','" + EscapeSql(newPageCode) + "',CONVERT(varchar(100), GETDATE(), 23),'" + gcl_a_id + "',2,'" + EscapeSql(GlobalManager.UserName) + "',0)", "helloyb");
 
                     // The note number is shown only when the header was created; while this box is
                     // empty, IsQueryCodeInputOk rejects every scan.
@@ -409,6 +413,8 @@ namespace pelterio
                     // the box number.
                     GlobalManager.ExecuteUpdate("insert into gh_product_outcomedetail(gpo_a_id,gcl_a_id,gcl_t_name,goi_a_id,goi_t_code,gpl_a_id,gpl_t_code,gpl_t_series,gpl_t_colorNo,gpl_t_unitType,gpl_t_unit,gtm_a_id,gpod_t_principal,gpod_t_lotNumber,gpod_d_outcomeMeter,gpl_t_RL,gpl_n_WIDTH,gpod_a_MP,gpod_n_LENGTH,gpod_n_QTY,gci_a_id,gpod_n_PRICE,gpod_n_AMOUNT,gpod_t_place,gpod_t_queryCode,gpod_C_NO,gpod_n_actualMeter) values('" + id + "','" + gcl_a_id + "','" + EscapeSql(gcl_t_name) + "','" + goi_a_id + "','" + EscapeSql(goi_t_code) + "','" + gpl_a_id + "','" + EscapeSql(gpl_t_code) + "','" + EscapeSql(gpl_t_series) + "','" + EscapeSql(gpl_t_colorNo) + "','" + EscapeSql(gpl_t_unitType) + "','" + EscapeSql(gpl_t_unit) + "','" + gtm_a_id + "','" + EscapeSql(gpod_t_principal) + "','" + EscapeSql(gpod_t_lotNumber) + "','" + gpod_d_outcomeMeter + "','" + EscapeSql(gpl_t_RL) + "','" + gpl_n_courseWidth + "','" + gpod_a_MP + "','" + gpod_n_LENGTH + "','" + gpod_n_QTY + "','" + gci_a_id + "','" + god_d_price + "','" + gpod_n_AMOUNT + "','" + EscapeSql(gpod_t_place) + "','" + EscapeSql(gpid_t_queryCode) + "','" + EscapeSql(gpid_t_C_NO) + "','" + gpod_d_outcomeMeter + "')", "helloyb");
                 }
+                // The header takes the customer fixed by the first accepted box.
+                GlobalManager.ExecuteUpdate("update gh_product_outcome set gcl_a_id = '" + gcl_a_id + "' where gpo_a_id = '" + id + "'", "helloyb");
                 // One list line is added per scan, using the place fixed for the note, even when
                 // several rows were inserted.
                 this.listBox1.Items.Add(gpid_t_C_NO + " " + gpid_t_place);

@@ -46,12 +46,13 @@ namespace pelterio
 		/// </summary>
 		private void InitializeComponent()
 		{
+			this.components = new System.ComponentModel.Container();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.textBox_barcode = new System.Windows.Forms.TextBox();
 			this.label1 = new System.Windows.Forms.Label();
 			this.button_changePeople = new System.Windows.Forms.Button();
-			this.timer1 = new System.Windows.Forms.Timer();
+			this.timer1 = new System.Windows.Forms.Timer(this.components);
 			this.textBox_detail = new System.Windows.Forms.TextBox();
 			this.button_queryDetail = new System.Windows.Forms.Button();
 			this.SuspendLayout();
@@ -417,7 +418,7 @@ namespace pelterio
                         gotNumber3 = decimal.Parse(mp_data.Tables["MachineProduce"].Rows[0]["got_n_produceNum"].ToString());
                     }
                 }
-                else
+                if (gped_a_id < 0)
                 {
                     GlobalManager.ShowMessage("条码在系统中不存在");
                     this.textBox_barcode.Text = string.Empty;

@@ -373,11 +373,13 @@ namespace pelterio
 			}
 			catch
 			{
-				// Parse and cast failures on the fetched row also land here.
+				// Parse and cast failures on the fetched row also land here. The row id is
+				// dropped so that a send cannot reach the failed roll.
 				GlobalManager.errorSound.Play();
 				GlobalManager.ShowMessage("查询条码时发生错误");
 
 				textBox_barcode.Text = string.Empty;
+				gped_a_id = -1;
 			}
 			finally
 			{
@@ -702,9 +704,10 @@ namespace pelterio
 		
 		private void InitializeComponent()
 		{
+			this.components = new System.ComponentModel.Container();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
-			this.timer1 = new System.Windows.Forms.Timer();
+			this.timer1 = new System.Windows.Forms.Timer(this.components);
 			this.button_query = new System.Windows.Forms.Button();
 			this.textBox_barcode = new System.Windows.Forms.TextBox();
 			this.label1 = new System.Windows.Forms.Label();

@@ -75,9 +75,10 @@ namespace pelterio
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
             this.menuItem1 = new System.Windows.Forms.MenuItem();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.button_query = new System.Windows.Forms.Button();
             this.textBox_barcode = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
@@ -490,6 +491,7 @@ namespace pelterio
                 GlobalManager.errorSound.Play();
                 GlobalManager.ShowMessage("查询条码时发生错误");
                 textBox_barcode.Text = string.Empty;
+                gped_a_id = -1;
             }
             finally
             {

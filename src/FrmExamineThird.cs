@@ -223,7 +223,7 @@ namespace pelterio
                         gqqd_t_orderNum = decimal.Parse(ds.Tables["MachineProduce"].Rows[0]["got_n_produceNum"].ToString());
                     }
                 }
-                else
+                if (gped_a_id < 0)
                 {
                     GlobalManager.ShowMessage("条码在系统中不存在");
                     this.textBox_barcode.Text = string.Empty;

@@ -35,6 +35,7 @@ namespace pelterio
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
             this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.button_query = new System.Windows.Forms.Button();
@@ -48,7 +49,7 @@ namespace pelterio
             this.checkBox_confirmItem_3 = new System.Windows.Forms.CheckBox();
             this.checkBox_confirmItem_4 = new System.Windows.Forms.CheckBox();
             this.button_sendConfirmData = new System.Windows.Forms.Button();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.label_machineConfirmInfo = new System.Windows.Forms.Label();
             this.label_examineConfirmInfo = new System.Windows.Forms.Label();
             this.SuspendLayout();

@@ -43,6 +43,8 @@ namespace pelterio
                 sConfirmType = "生胚首匹";
             }
             menuItem1.Text = sConfirmType + " " + GlobalManager.UserName;
+            // The user's own machine is the starting preference for preselecting a machine.
+            sLastSelectedMachine = GlobalManager.UserMachine;
         }
 
 
@@ -326,11 +328,13 @@ namespace pelterio
             }
             catch
             {
-                // Any failure in the lookup plays the error sound and clears the barcode. isBusy
-                // is still released in finally.
+                // Any failure in the lookup plays the error sound and clears the barcode and the
+                // row id, so a send cannot reach the failed roll. isBusy is still released in
+                // finally.
                 GlobalManager.errorSound.Play();
                 GlobalManager.ShowMessage("查询条码时发生错误");
                 this.textBox_barcode.Text = string.Empty;
+                gped_a_id = -1;
             }
             finally
             {

@@ -212,6 +212,7 @@ namespace pelterio
             }
             catch (Exception)
             {
+                GlobalManager.ShowMessage("加载用户时发生错误");
             }
         }
 
@@ -354,8 +355,9 @@ namespace pelterio
                 }
                 else
                 {
-                    // The work number is set only when the column has a value. Otherwise
-                    // UserWorkNumber keeps what it held before.
+                    // The work number is empty when the column has no value, so no earlier user's
+                    // number stays.
+                    GlobalManager.UserWorkNumber = string.Empty;
                     if (!GlobalManager.IsObjectNullOrEmpty(userDs.Tables["User"].Rows[0]["gei_t_usedname"]))
                     {
                         GlobalManager.UserWorkNumber = userDs.Tables["User"].Rows[0]["gei_t_usedname"].ToString();

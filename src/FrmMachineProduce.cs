@@ -441,10 +441,11 @@ namespace pelterio
 			}
 			catch
 			{
-				// On failure the barcode is cleared but focus stays where it was.
+				// On failure the barcode and the row id are cleared but focus stays where it was.
 				GlobalManager.errorSound.Play();
 				GlobalManager.ShowMessage("查询条码时发生错误");
 				textBox_barcode.Text = string.Empty;
+				gped_a_id = -1;
 				return;
 			}
 			finally
@@ -1119,6 +1120,7 @@ namespace pelterio
 		/// </summary>
 		private void InitializeComponent()
 		{
+            this.components = new System.ComponentModel.Container();
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
             this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.label1 = new System.Windows.Forms.Label();
@@ -1133,7 +1135,7 @@ namespace pelterio
             this.textBox_rightBadPiece = new System.Windows.Forms.TextBox();
             this.label5 = new System.Windows.Forms.Label();
             this.label6 = new System.Windows.Forms.Label();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.label_productInfo = new System.Windows.Forms.Label();
             this.button_query = new System.Windows.Forms.Button();
             this.button_sendProduceData = new System.Windows.Forms.Button();

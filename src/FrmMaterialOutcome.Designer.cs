@@ -26,13 +26,14 @@ namespace pelterio
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
             this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.button_query = new System.Windows.Forms.Button();
             this.textBox_barcode = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
             this.label_materialInfo = new System.Windows.Forms.Label();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.label2 = new System.Windows.Forms.Label();
             this.god_a_id_textBox = new System.Windows.Forms.TextBox();
             this.label_materialRequestInfo = new System.Windows.Forms.Label();

@@ -252,8 +252,8 @@ namespace pelterio
                 }
                 else
                 {
-                    // With -1 the order lookup is skipped, so the request label stays empty and
-                    // needOutcomeNum stays 0.
+                    // With -1 the order lookup is skipped, so the request label stays empty,
+                    // needOutcomeNum stays 0 and the send below asks for the order id.
                     this.god_a_id_textBox.Text = "-1";
                     this.QueryOrderMaterial();
                 }
@@ -322,19 +322,27 @@ namespace pelterio
 
         private void god_a_id_textBox_KeyDown(object sender, KeyEventArgs e)
         {
-            if (Keys.Enter == e.KeyCode)
+            try
             {
-                this.QueryOrderMaterial();
+                if (Keys.Enter == e.KeyCode)
+                {
+                    this.QueryOrderMaterial();
+                }
+                else if ((Keys.Left == e.KeyCode || Keys.Up == e.KeyCode))
+                {
+                    // Moving back to the barcode box clears the whole form through its GotFocus
+                    // handler.
+                    this.textBox_barcode.Focus();
+                }
+                else if ((Keys.Right == e.KeyCode || Keys.Down == e.KeyCode || Keys.F17 == e.KeyCode))
+                {
+                    this.QueryOrderMaterial();
+                }
             }
-            else if ((Keys.Left == e.KeyCode || Keys.Up == e.KeyCode))
+            catch
             {
-                // Moving back to the barcode box clears the whole form through its GotFocus
-                // handler.
-                this.textBox_barcode.Focus();
-            }
-            else if ((Keys.Right == e.KeyCode || Keys.Down == e.KeyCode || Keys.F17 == e.KeyCode))
-            {
-                this.QueryOrderMaterial();
+                Common.GlobalManager.errorSound.Play();
+                Common.GlobalManager.ShowMessage("查询大货ID时发生错误");
             }
         }
 
@@ -394,7 +402,8 @@ namespace pelterio
                 return false;
             }
 
-            if (Common.GlobalManager.IsObjectNullOrEmpty(this.god_a_id_textBox.Text))
+            // -1 is the order id of a barcode with no linked order.
+            if (Common.GlobalManager.IsObjectNullOrEmpty(this.god_a_id_textBox.Text) || int.Parse(this.god_a_id_textBox.Text) < 0)
             {
                 Common.GlobalManager.ShowMessage("大货ID不能为空");
                 return false;

@@ -539,7 +539,9 @@ namespace pelterio
         /// </summary>
         private void button_produce_1_Click(object sender, System.EventArgs e)
         {
-            if ("55556666".Equals(textBox_password.Text))
+            // The settings password comes from the settings file; with none set, no password
+            // opens the settings screen.
+            if (!string.Empty.Equals(GlobalManager.SettingPassword) && GlobalManager.SettingPassword.Equals(textBox_password.Text))
             {
                 FrmSystemSetting frm = new FrmSystemSetting();
                 frm.Show();

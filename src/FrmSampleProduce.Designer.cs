@@ -15,12 +15,13 @@ namespace pelterio
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
             this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.textBox_barcode = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
             this.button_changePeople = new System.Windows.Forms.Button();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.textBox_detail = new System.Windows.Forms.TextBox();
             this.button_queryDetail = new System.Windows.Forms.Button();
             this.label2 = new System.Windows.Forms.Label();

@@ -464,9 +464,10 @@ namespace pelterio
                     startNeedle = int.Parse(textBox_startNeedle.Text);
                 }
 
-                if (!GlobalManager.IsObjectNullOrEmpty(textBox_endNeedle.Text))
+                // Text that is not a number leaves the run needles empty.
+                if (!int.TryParse(textBox_endNeedle.Text, out endNeedle))
                 {
-                    endNeedle = int.Parse(textBox_endNeedle.Text);
+                    return;
                 }
 
                 int num1 = startNeedle / 10000000;

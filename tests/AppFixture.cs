@@ -44,7 +44,7 @@ namespace pelterio.Tests
             string build = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             File.WriteAllText(Path.Combine(build, "XMLUpdateValue.txt"),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<root>\n  <user_name />\n  <ServiceUrl>" + ServiceUrl +
-                "</ServiceUrl>\n  <PrintIp>127.0.0.3</PrintIp>\n  <Place>A</Place>\n  <BoxIndex />\n  <InboxBarCode />\n  <FactoryName>SR</FactoryName>\n</root>\n");
+                "</ServiceUrl>\n  <PrintIp>127.0.0.3</PrintIp>\n  <Place>A</Place>\n  <BoxIndex />\n  <InboxBarCode />\n  <FactoryName>SR</FactoryName>\n  <SettingPassword>55556666</SettingPassword>\n</root>\n");
             Thread thread = new Thread(() =>
             {
                 dispatcher.Interval = 20;

@@ -149,6 +149,39 @@ namespace pelterio.Tests
             Assert.Equal("总共1匹 4疵点\r\n" + roll.Barcode + " P" + roll.Id + " 4疵点", Get<TextBox>(screen, "textBox_detail").Text);
         }
 
+        [Fact]
+        public void SendAfterAFailedQueryDoesNotReachTheFailedRoll()
+        {
+            Roll roll = new Roll();
+            Roll failed = new Roll();
+            Db.Insert("update gh_qzl_questiondetail set gqqd_t_fan = 'A1' where gqqd_a_id = @p0", failed.Question);
+            Db.Insert("update gh_product_examinedetail set gped_t_fan = 'A1' where gped_a_id = @p0", failed.Examine);
+            FrmExamineFirst screen = Open<FrmExamineFirst>("button_examine_1_Click", Worker("E4 初检", 8));
+            Scan(screen, failed.Barcode);
+            Ui(() =>
+            {
+                Type(screen, "textBox_barcode", roll.Barcode);
+                Type(screen, "gped_n_badpoint1_textBox", "2");
+                Click(screen, "button_sendExamineData_Click");
+            });
+            Assert.Equal(new[] { "查询条码时发生错误", "条码不能为空" }, Dialogs.Messages);
+            Assert.Equal(DBNull.Value, Examined(failed)["gped_t_people"]);
+        }
+
+        [Theory]
+        [InlineData("button_examine_3_Click", 10)]
+        [InlineData("button_cut_edge_Click", 11)]
+        [InlineData("button_repairBadpoint_Click", 9)]
+        public void RollWithoutAnInspectionRowIsRefused(string button, int department)
+        {
+            string barcode = "N" + Next().ToString("0000000");
+            Db.Insert("insert into gh_qzl_questiondetail(goi_a_id,gpl_a_id,gqqd_t_fan,gped_t_barcode) values(@p0,@p0,1,@p1)", Next(), barcode);
+            Form screen = Open<Form>(button, Worker("N" + Next(), department));
+            Scan(screen, barcode);
+            Assert.Equal(new[] { "条码在系统中不存在" }, Dialogs.Messages);
+            Assert.Equal(0L, Db.Scalar("select count(*) from gh_order_afterdeal where goa_t_barcode = @p0", barcode));
+        }
+
         [Theory]
         [InlineData("button_confirm_1_Click", 7)]
         [InlineData("button_produce_1_Click", 7)]
@@ -193,9 +226,21 @@ namespace pelterio.Tests
                     Thread.Sleep(50);
                 }
                 Ui(() => { });
+
+                // A screen closed while waiting for a scan leaves the next scan alone.
+                Ui(() =>
+                {
+                    Key(screen, "FrmExamineThird_KeyDown", Keys.F19);
+                    Key(screen, "FrmExamineThird_KeyDown", Keys.F7);
+                });
+                GlobalManager.ScanText = "X0000001";
+                Thread.Sleep(500);
+                Ui(() => { });
+                Assert.Equal("X0000001", GlobalManager.ScanText);
             }
             finally
             {
+                GlobalManager.ScanText = string.Empty;
                 GlobalManager.IsScan = false;
                 Ui(() => trigger.Enabled = true);
             }

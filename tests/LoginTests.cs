@@ -55,6 +55,18 @@ namespace pelterio.Tests
         }
 
         [Fact]
+        public void WorkNumberIsTheSignedInUsers()
+        {
+            Worker("L5 仓管", 12);
+            Worker("L6 仓管", 12);
+            Db.Insert("update gh_emp_info set gei_t_usedname = 'G105' where gei_t_name = 'L5 仓管'");
+            SignIn("L5 仓管", "1234");
+            Assert.Equal("G105", GlobalManager.UserWorkNumber);
+            SignIn("L6 仓管", "1234");
+            Assert.Equal("", GlobalManager.UserWorkNumber);
+        }
+
+        [Fact]
         public void WrongOrEmptyPasswordIsRefused()
         {
             Worker("L2 仓管", 12);

@@ -97,5 +97,24 @@ namespace pelterio.Tests
             Assert.Equal(header["today"], header["gmo_da_outcome"]);
             Assert.Equal("W2 材料", header["gmo_t_principal"]);
         }
+
+        [Fact]
+        public void MaterialIssueNeedsAnOrder()
+        {
+            int material = Db.Insert("insert into gh_material_catalogue(gmc_t_name) values('氨纶丝')");
+            string barcode = (10000000 + Next()).ToString();
+            Db.Insert("insert into gh_material_incomedetail(gmc_a_id,gmc_t_name,gmc_t_unit,gmid_d_num,gmid_t_incomeBarcode) values(@p0,'氨纶丝','KG',10,@p1)", material, barcode);
+            long headers = (long)Db.Scalar("select count(*) from gh_material_outcome");
+            FrmMaterialOutcome screen = Open<FrmMaterialOutcome>("button_material_outcome_Click", Worker("W3 材料", 18));
+            Scan(screen, barcode);
+            Ui(() =>
+            {
+                Type(screen, "god_a_id_textBox", "SO1");
+                Key(screen, "god_a_id_textBox_KeyDown", Keys.Return);
+            });
+            Assert.Equal(new[] { "大货ID不能为空", "查询大货ID时发生错误" }, Dialogs.Messages);
+            Assert.Equal(headers, Db.Scalar("select count(*) from gh_material_outcome"));
+            Assert.Equal(0L, Db.Scalar("select count(*) from gh_material_outcomedetail where gmod_t_outcomeBarcode = @p0", barcode));
+        }
     }
 }

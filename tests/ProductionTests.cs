@@ -215,6 +215,8 @@ namespace pelterio.Tests
             Assert.Equal(1300000m, needle["gmd_n_endNeedle"]);
             Assert.Equal(65433m, needle["gmd_n_runNeedle"]);
             Assert.Equal("总共1个花型 2个配色\r\nH" + barcode + " 2个配色", Get<TextBox>(screen, "textBox_detail").Text);
+            Ui(() => Type(screen, "textBox_endNeedle", "13a0000"));
+            Assert.Equal("", Get<TextBox>(screen, "textBox_runNeedle").Text);
         }
     }
 }

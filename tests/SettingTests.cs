@@ -64,6 +64,23 @@ namespace pelterio.Tests
             });
             Assert.True(Settings().Visible);
             Ui(() => Click(Settings(), "button_return_Click"));
+            GlobalManager.SettingPassword = "24681357";
+            try
+            {
+                Ui(() => Click(menu, "button_produce_1_Click"));
+                Assert.Null(Settings());
+                Ui(() =>
+                {
+                    Type(menu, "textBox_password", "24681357");
+                    Click(menu, "button_produce_1_Click");
+                });
+            }
+            finally
+            {
+                GlobalManager.SettingPassword = "55556666";
+            }
+            Assert.True(Settings().Visible);
+            Ui(() => Click(Settings(), "button_return_Click"));
             Assert.Null(Settings());
             Assert.True(menu.Visible);
             Assert.False(login.Visible);

@@ -145,6 +145,7 @@ namespace pelterio.Tests
             Assert.Equal(new[] { box, box }, details.Rows.Cast<DataRow>().Select(r => r["gpod_C_NO"]));
             Assert.Equal(new[] { 40m, 30m }, details.Rows.Cast<DataRow>().Select(r => (decimal)r["gpod_d_outcomeMeter"]));
             Assert.Equal("总出库2包 70.0米 其中: P" + product + " 白 2包 70.0米;", Get<TextBox>(screen, "textBox_totalInput").Text);
+            Assert.Equal(1, Db.Scalar("select gcl_a_id from gh_product_outcome where gpo_a_id = @p0", header["gpo_a_id"]));
         }
 
         [Theory]

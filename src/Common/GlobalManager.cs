@@ -30,6 +30,10 @@ namespace pelterio.Common
         public static string InboxBarCode = string.Empty;
         public static string FactoryName = string.Empty;
         /// <summary>
+        /// 系统设置密码
+        /// </summary>
+        public static string SettingPassword = string.Empty;
+        /// <summary>
         /// 数据服务
         /// </summary>
         public static WebReference.Service SqlService = new WebReference.Service();
@@ -84,6 +88,7 @@ namespace pelterio.Common
                 BoxIndex = GetSetting(xmlRoot, "BoxIndex");
                 InboxBarCode = GetSetting(xmlRoot, "InboxBarCode");
                 FactoryName = GetSetting(xmlRoot, "FactoryName");
+                SettingPassword = GetSetting(xmlRoot, "SettingPassword");
             }
             catch (Exception)
             {

@@ -134,9 +134,10 @@ namespace pelterio.Setting
 				System.Xml.XmlElement startAppHelper = (System.Xml.XmlElement)GlobalManager.SqlService.GetWinceStartApp();
 				System.IO.FileInfo file = new System.IO.FileInfo(GlobalManager.FlashName + "/startApp.exe");	
 				file.Delete();
-				System.IO.FileStream fs = System.IO.File.Open(GlobalManager.FlashName + "/startApp.exe",System.IO.FileMode.Create,System.IO.FileAccess.Write);
-				fs.Write(System.Convert.FromBase64String(startAppHelper.SelectSingleNode("value").InnerText),0,int.Parse(startAppHelper.SelectSingleNode("size").InnerText));
-				fs.Close();
+				using (System.IO.FileStream fs = System.IO.File.Open(GlobalManager.FlashName + "/startApp.exe",System.IO.FileMode.Create,System.IO.FileAccess.Write))
+				{
+					fs.Write(System.Convert.FromBase64String(startAppHelper.SelectSingleNode("value").InnerText),0,int.Parse(startAppHelper.SelectSingleNode("size").InnerText));
+				}
                 MessageBox.Show("程序更新成功");
 			}
 			catch(Exception)
