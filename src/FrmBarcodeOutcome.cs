@@ -414,7 +414,10 @@ namespace pelterio
                     GlobalManager.ExecuteUpdate("insert into gh_product_outcomedetail(gpo_a_id,gcl_a_id,gcl_t_name,goi_a_id,goi_t_code,gpl_a_id,gpl_t_code,gpl_t_series,gpl_t_colorNo,gpl_t_unitType,gpl_t_unit,gtm_a_id,gpod_t_principal,gpod_t_lotNumber,gpod_d_outcomeMeter,gpl_t_RL,gpl_n_WIDTH,gpod_a_MP,gpod_n_LENGTH,gpod_n_QTY,gci_a_id,gpod_n_PRICE,gpod_n_AMOUNT,gpod_t_place,gpod_t_queryCode,gpod_C_NO,gpod_n_actualMeter) values('" + id + "','" + gcl_a_id + "','" + EscapeSql(gcl_t_name) + "','" + goi_a_id + "','" + EscapeSql(goi_t_code) + "','" + gpl_a_id + "','" + EscapeSql(gpl_t_code) + "','" + EscapeSql(gpl_t_series) + "','" + EscapeSql(gpl_t_colorNo) + "','" + EscapeSql(gpl_t_unitType) + "','" + EscapeSql(gpl_t_unit) + "','" + gtm_a_id + "','" + EscapeSql(gpod_t_principal) + "','" + EscapeSql(gpod_t_lotNumber) + "','" + gpod_d_outcomeMeter + "','" + EscapeSql(gpl_t_RL) + "','" + gpl_n_courseWidth + "','" + gpod_a_MP + "','" + gpod_n_LENGTH + "','" + gpod_n_QTY + "','" + gci_a_id + "','" + god_d_price + "','" + gpod_n_AMOUNT + "','" + EscapeSql(gpod_t_place) + "','" + EscapeSql(gpid_t_queryCode) + "','" + EscapeSql(gpid_t_C_NO) + "','" + gpod_d_outcomeMeter + "')", "helloyb");
                 }
                 // The header takes the customer fixed by the first accepted box.
-                GlobalManager.ExecuteUpdate("update gh_product_outcome set gcl_a_id = '" + gcl_a_id + "' where gpo_a_id = '" + id + "'", "helloyb");
+                if (this.listBox1.Items.Count == 0)
+                {
+                    GlobalManager.ExecuteUpdate("update gh_product_outcome set gcl_a_id = '" + gcl_a_id + "' where gpo_a_id = '" + id + "'", "helloyb");
+                }
                 // One list line is added per scan, using the place fixed for the note, even when
                 // several rows were inserted.
                 this.listBox1.Items.Add(gpid_t_C_NO + " " + gpid_t_place);

@@ -541,7 +541,7 @@ namespace pelterio
         {
             // The settings password comes from the settings file; with none set, no password
             // opens the settings screen.
-            if (!string.Empty.Equals(GlobalManager.SettingPassword) && GlobalManager.SettingPassword.Equals(textBox_password.Text))
+            if (!GlobalManager.IsObjectNullOrEmpty(GlobalManager.SettingPassword) && GlobalManager.SettingPassword.Equals(textBox_password.Text))
             {
                 FrmSystemSetting frm = new FrmSystemSetting();
                 frm.Show();
