@@ -118,7 +118,7 @@ namespace pelterio
                     // on.
                     GlobalManager.ScanText = string.Empty;
                     this.timer1.Enabled = false;
-                    this.SendCutEdgeData();
+                    this.SendExamineData();
                 }
             }
             catch
@@ -132,7 +132,7 @@ namespace pelterio
             {
                 if (e.KeyCode == System.Windows.Forms.Keys.Return)
                 {
-                    SendCutEdgeData();
+                    SendExamineData();
                 }
             }
             catch
@@ -143,7 +143,7 @@ namespace pelterio
         /// <summary>
         /// 发送数据
         /// </summary>
-        private void SendCutEdgeData()
+        private void SendExamineData()
         {
             if (!GlobalManager.IsNetConnected())
             {

@@ -31,7 +31,7 @@ namespace pelterio
             InitializeComponent();
         }
 
-        private void FrmCutEdge_Load(object sender, System.EventArgs e)
+        private void FrmRepairBadpoint_Load(object sender, System.EventArgs e)
         {
             button_changePeople.Text = GlobalManager.UserName;
         }
@@ -87,7 +87,7 @@ namespace pelterio
                     textBox_barcode.Text = GlobalManager.ScanText;
                     GlobalManager.ScanText = string.Empty;
                     timer1.Enabled = false;
-                    SendCutEdgeData();
+                    SendRepairBadpointData();
                 }
             }
             catch
@@ -102,7 +102,7 @@ namespace pelterio
             {
                 if(e.KeyCode==Keys.Return)
                 {
-                    SendCutEdgeData();
+                    SendRepairBadpointData();
                 }
             }
             catch
@@ -111,7 +111,7 @@ namespace pelterio
             }
         }
 
-        private void SendCutEdgeData()
+        private void SendRepairBadpointData()
         {
             if(!GlobalManager.IsNetConnected())
             {
@@ -237,7 +237,7 @@ namespace pelterio
             }
         }
 
-        private void FrmCutEdge_KeyDown(object sender, KeyEventArgs e)
+        private void FrmRepairBadpoint_KeyDown(object sender, KeyEventArgs e)
         {
             try
             {
@@ -423,8 +423,8 @@ namespace pelterio
             this.Name = "FrmRepairBadpoint";
             this.Text = "FrmCutEdge";
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.FrmCutEdge_Load);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FrmCutEdge_KeyDown);
+            this.Load += new System.EventHandler(this.FrmRepairBadpoint_Load);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FrmRepairBadpoint_KeyDown);
             this.ResumeLayout(false);
 
         }

@@ -40,7 +40,7 @@ namespace pelterio.Tests
         [InlineData("button_examine_1_Click", 8, "FrmExamineFirst_KeyDown", Keys.Escape)]
         [InlineData("button_examine_2_Click", 8, "FrmExamineSecond_KeyDown", Keys.Escape)]
         [InlineData("button_examine_3_Click", 11, "FrmExamineThird_KeyDown", Keys.Escape)]
-        [InlineData("button_repairBadpoint_Click", 9, "FrmCutEdge_KeyDown", Keys.Escape)]
+        [InlineData("button_repairBadpoint_Click", 9, "FrmRepairBadpoint_KeyDown", Keys.Escape)]
         [InlineData("button_cut_edge_Click", 10, "FrmCutEdge_KeyDown", Keys.Escape)]
         [InlineData("button_material_outcome_Click", 18, "FrmMaterialOutcome_KeyDown", Keys.Escape)]
         [InlineData("button_material_income_Click", 18, "FrmMaterialIncome_KeyDown", Keys.F7)]
