@@ -259,7 +259,7 @@ namespace pelterio
                         // plus 2.
                         string[] sPackingArray = new string[myData.Tables["ProductBarcodeMeter"].Rows.Count + 2];
                         int iIndex = 0;
-                        decimal envDecimal01 = 0;
+                        decimal fTotalMeter = 0;
                         int i = 2;
                         foreach (DataRow item in myData.Tables["ProductBarcodeMeter"].Rows)
                         {
@@ -287,7 +287,7 @@ namespace pelterio
                                 // The box total adds the unrounded meters, and only each line is
                                 // rounded. For example, two packages of 10.04 m print as 10.0M
                                 // each and 20.1M in total.
-                                envDecimal01 += decimal.Parse(item["TotalMeter"].ToString());
+                                fTotalMeter += decimal.Parse(item["TotalMeter"].ToString());
                                 sPackingArray[i] = sPackingArray[i] + "|" + Decimal.Round(decimal.Parse(item["TotalMeter"].ToString()), 1).ToString() + "M";
                             }
                             i++;
@@ -299,7 +299,7 @@ namespace pelterio
 
                         sPackingArray[0] = this.sPlaceBoxcode;
                         // For example, "12 PACKAGE 305.7M".
-                        sPackingArray[1] = iIndex.ToString() + " PACKAGE " + Decimal.Round(envDecimal01, 1).ToString() + "M";
+                        sPackingArray[1] = iIndex.ToString() + " PACKAGE " + Decimal.Round(fTotalMeter, 1).ToString() + "M";
 
                         // A false result from PrintPackingInfo shows no message.
                         if (GlobalManager.SqlService.PrintPackingInfo(sPackingArray, "PACKAGE", this.textBox_inboxCode.Text, "YOUR_SERVICE_KEY"))

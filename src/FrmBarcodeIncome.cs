@@ -331,22 +331,22 @@ namespace pelterio
                 return false;
             }
 
-            decimal tempAMeterSum1 = 0;
-            decimal tempAMeterSum2 = 0;
+            decimal actualMeterSum = 0;
+            decimal barcodeMeterSum = 0;
 
             if (!GlobalManager.IsObjectNullOrEmpty(queryBarcodeDs.Tables["QueryCode"].Rows[0]["actualMeterSum"]))
             {
-                tempAMeterSum1 = decimal.Parse(queryBarcodeDs.Tables["QueryCode"].Rows[0]["actualMeterSum"].ToString());
+                actualMeterSum = decimal.Parse(queryBarcodeDs.Tables["QueryCode"].Rows[0]["actualMeterSum"].ToString());
             }
             if (!GlobalManager.IsObjectNullOrEmpty(queryBarcodeDs.Tables["QueryCode"].Rows[0]["gbn_n_actualMeterSum"]))
             {
-                tempAMeterSum2 = decimal.Parse(queryBarcodeDs.Tables["QueryCode"].Rows[0]["gbn_n_actualMeterSum"].ToString());
+                barcodeMeterSum = decimal.Parse(queryBarcodeDs.Tables["QueryCode"].Rows[0]["gbn_n_actualMeterSum"].ToString());
             }
 
             // A null sum counts as 0. A package with no gh_barcode_number row therefore passes
             // only if its view sum is also 0. Example: 12.5 against 12.5 passes, 12.5 against 12.4
             // fails.
-            if (tempAMeterSum1 != tempAMeterSum2)
+            if (actualMeterSum != barcodeMeterSum)
             {
                 GlobalManager.errorSound.Play();
                 GlobalManager.ShowMessage("打包条码米数和系统数据不相符");
@@ -377,15 +377,15 @@ namespace pelterio
         private void FreshQueryCodeData()
         {
             // These defaults (-1, empty, 0) are what gets stored when a column is null.
-            int clid = -1;
-            string colorCode = string.Empty;
-            int gtmId = -1;
-            string gtmType = string.Empty;
+            int customerId = -1;
+            string customerName = string.Empty;
+            int orderId = -1;
+            string orderCode = string.Empty;
             int gplId = -1;
             string productCode = string.Empty;
             string productSeries = string.Empty;
             string productColorNo = string.Empty;
-            string productColorName = string.Empty;
+            string unitTypeName = string.Empty;
             string productUnit = string.Empty;
             int birthplaceId = -1;
             string chargePerson = string.Empty;
@@ -405,19 +405,19 @@ namespace pelterio
                 {
                     if (!GlobalManager.IsObjectNullOrEmpty(row["gcl_a_id"]))
                     {
-                        clid = int.Parse(row["gcl_a_id"].ToString());
+                        customerId = int.Parse(row["gcl_a_id"].ToString());
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(row["gcl_t_name"]))
                     {
-                        colorCode = row["gcl_t_name"].ToString();
+                        customerName = row["gcl_t_name"].ToString();
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(row["goi_a_id"]))
                     {
-                        gtmId = int.Parse(row["goi_a_id"].ToString());
+                        orderId = int.Parse(row["goi_a_id"].ToString());
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(row["goi_t_code"]))
                     {
-                        gtmType = row["goi_t_code"].ToString();
+                        orderCode = row["goi_t_code"].ToString();
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(row["gpl_a_id"]))
                     {
@@ -437,7 +437,7 @@ namespace pelterio
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(row["gut_t_name"]))
                     {
-                        productColorName = row["gut_t_name"].ToString();
+                        unitTypeName = row["gut_t_name"].ToString();
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(row["gpl_t_unit"]))
                     {
@@ -470,7 +470,7 @@ namespace pelterio
                 }
                 //增加到入库单子表
                 GlobalManager.ExecuteUpdate("insert into gh_product_incomedetail(gpi_a_id,gcl_a_id,gcl_t_name,goi_a_id,goi_t_code,gpl_a_id,gpl_t_code,gpl_t_series,gpl_t_colorNo,gpl_t_unitType,gpl_t_unit,gtm_a_id,gpid_t_principal,gpid_t_lotNumber,gpid_d_incomeMeter,gpl_t_RL,gpl_n_length,gpid_t_queryCode) values('" +
-                     id + "','" + clid + "','" + EscapeSql(colorCode) + "','" + gtmId + "','" + EscapeSql(gtmType) + "','" + gplId + "','" + EscapeSql(productCode) + "','" + EscapeSql(productSeries) + "','" + EscapeSql(productColorNo) + "','" + EscapeSql(productColorName) + "','" + EscapeSql(productUnit) +
+                     id + "','" + customerId + "','" + EscapeSql(customerName) + "','" + orderId + "','" + EscapeSql(orderCode) + "','" + gplId + "','" + EscapeSql(productCode) + "','" + EscapeSql(productSeries) + "','" + EscapeSql(productColorNo) + "','" + EscapeSql(unitTypeName) + "','" + EscapeSql(productUnit) +
                      "','" + birthplaceId + "','" + EscapeSql(chargePerson) + "','" + EscapeSql(lotNumber) + "','" + parcelMeter + "','" + EscapeSql(productRL) + "','" + packageLength + "','" + EscapeSql(queryCode) + "')", "helloyb");
                 listBox1.Items.Add(textBox_barcode.Text + " " + productColorNo + " " + lotNumber + " " + productRL + " " + decimal.Round(parcelMeter, 1).ToString() + "M");
             }

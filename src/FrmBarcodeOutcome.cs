@@ -66,32 +66,32 @@ namespace pelterio
                     DataRow drSeq = dsGetSeq.Tables["OutcomeSeq"].Rows[0];
                     // The sequence table is read as a single row; the new note id is the stored ID
                     // plus one.
-                    int queryStockInSeq = int.Parse(drSeq["ID"].ToString());
-                    id = queryStockInSeq + 1;
+                    int oldID = int.Parse(drSeq["ID"].ToString());
+                    id = oldID + 1;
                     // The date comes from the database server's clock, not the handheld's, so
                     // every scanner numbers notes against the same day.
-                    string zysj = ((DateTime)drSeq["ServerTime"]).ToString("yyyyMMdd");   //今天
+                    string serverDate = ((DateTime)drSeq["ServerTime"]).ToString("yyyyMMdd");   //今天
                     string pageCode = drSeq["PAGE_CODE"].ToString();
 
                     // PAGE_CODE is yyyyMMdd followed by a 3-digit daily counter. A stored code for
                     // today ending in 007 gives today plus 008; a code from an earlier day
                     // restarts at 001.
-                    if (zysj.Equals(pageCode.Substring(0, 8)))
+                    if (serverDate.Equals(pageCode.Substring(0, 8)))
                     {
                         // Padding with "000" and keeping the last three digits gives 7 -> "008";
                         // past 999 only the last three digits remain, so 999 becomes 000.
                         string num = "000" + (Int32.Parse(pageCode.Substring(8, 3)) + 1);
-                        newPageCode = zysj + num.Substring(num.Length - 3, 3);
+                        newPageCode = serverDate + num.Substring(num.Length - 3, 3);
                     }
                     else
                     {
-                        newPageCode = zysj + "001";
+                        newPageCode = serverDate + "001";
                     }
 
                     // The sequence row is matched on the ID that was read, so it moves from that
                     // value to the new one. When no row matches, another handheld took the
                     // number first and no header is written.
-                    if (GlobalManager.ExecuteUpdate("update gh_product_outcome_seq set ID = '" + id + "', PAGE_CODE = '" + EscapeSql(newPageCode) + "' where ID = '" + queryStockInSeq + "'", "helloyb") < 1)
+                    if (GlobalManager.ExecuteUpdate("update gh_product_outcome_seq set ID = '" + id + "', PAGE_CODE = '" + EscapeSql(newPageCode) + "' where ID = '" + oldID + "'", "helloyb") < 1)
                     {
                         throw new Exception("出库单编号已被使用");
                     }

@@ -198,12 +198,12 @@ namespace pelterio
 
         private void QueryPeopleDetailRecord()
         {
-            string gwwaInfo = "总共";
+            string detail = "总共";
             decimal totalNum = 0;
             decimal totalPieceNum = 0;
             // Today is taken from the server clock in yyyy-mm-dd form, the same form the insert
             // stores, so the device clock does not affect the result.
-            DataSet fas_data = GlobalManager.GetDataSetFromDB(
+            DataSet dsAfterdealDetail = GlobalManager.GetDataSetFromDB(
                 "select " +
                 "gh_order_afterdeal.goa_a_id," +
                 "gh_order_afterdeal.goa_t_barcode," +
@@ -221,7 +221,7 @@ namespace pelterio
                 "order by gh_order_afterdeal.goa_a_id desc", "AfterdealDetail", "helloyb");
             // Totals are summed in a first pass so the summary line can come before the detail
             // lines.
-            foreach (DataRow dr in fas_data.Tables["AfterdealDetail"].Rows)
+            foreach (DataRow dr in dsAfterdealDetail.Tables["AfterdealDetail"].Rows)
             {
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_n_num"]))
                 {
@@ -235,11 +235,11 @@ namespace pelterio
                 }
             }
             // Values are rounded to whole numbers for display.
-            gwwaInfo = "总共" + decimal.Round(totalNum, 0).ToString() + "匹 " + decimal.Round(totalPieceNum, 0).ToString() + "条";
-            foreach (DataRow dr in fas_data.Tables["AfterdealDetail"].Rows)
+            detail = "总共" + decimal.Round(totalNum, 0).ToString() + "匹 " + decimal.Round(totalPieceNum, 0).ToString() + "条";
+            foreach (DataRow dr in dsAfterdealDetail.Tables["AfterdealDetail"].Rows)
             {
                 string barcode = string.Empty;
-                string itemcolor = string.Empty;
+                string productCode = string.Empty;
                 decimal num = new decimal(0);
                 decimal tempPieceNum = new decimal(0);
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_t_barcode"]))
@@ -248,7 +248,7 @@ namespace pelterio
                 }
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["gpl_t_code"]))
                 {
-                    itemcolor = dr["gpl_t_code"].ToString();
+                    productCode = dr["gpl_t_code"].ToString();
                 }
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_n_num"]))
                 {
@@ -260,9 +260,9 @@ namespace pelterio
                 }
                 // There is one line per record, newest first, with empty fields left blank and
                 // missing numbers shown as 0.
-                gwwaInfo = gwwaInfo + "\r\n" + barcode + " " + itemcolor + " " + decimal.Round(num, 0).ToString() + "匹 " + decimal.Round(tempPieceNum, 0).ToString() + "条";
+                detail = detail + "\r\n" + barcode + " " + productCode + " " + decimal.Round(num, 0).ToString() + "匹 " + decimal.Round(tempPieceNum, 0).ToString() + "条";
             }
-            this.textBox_detail.Text = gwwaInfo;
+            this.textBox_detail.Text = detail;
         }
 
         /// <summary>
@@ -359,7 +359,7 @@ namespace pelterio
                 gpl_a_id = -1;
                 gob_n_fan = -1;
                 gws_a_id = -1;
-                decimal gotNumber3 = 0;
+                decimal produceNum = 0;
                 // Only the newest question-detail row for the barcode is used. Both joins are left
                 // joins, so columns from the examine and tech tables may be null and their fields
                 // then keep -1 or 0.
@@ -413,9 +413,9 @@ namespace pelterio
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(mp_data.Tables["MachineProduce"].Rows[0]["got_n_produceNum"]))
                     {
-                        // When the order has no produce number, gotNumber3 stays 0 and the
+                        // When the order has no produce number, produceNum stays 0 and the
                         // quantity check below rejects every scan.
-                        gotNumber3 = decimal.Parse(mp_data.Tables["MachineProduce"].Rows[0]["got_n_produceNum"].ToString());
+                        produceNum = decimal.Parse(mp_data.Tables["MachineProduce"].Rows[0]["got_n_produceNum"].ToString());
                     }
                 }
                 if (gped_a_id < 0)
@@ -458,7 +458,7 @@ namespace pelterio
                 decimal pieceNum = new decimal(0);
                 decimal singleCostTime = new decimal(0);
                 //获取已录入数量
-                DataSet fas_data = GlobalManager.GetDataSetFromDB(
+                DataSet dsAfterdealDetail = GlobalManager.GetDataSetFromDB(
                     "select " +
                     "gh_order_afterdeal.goa_a_id," +
                     "gh_order_afterdeal.goa_t_barcode," +
@@ -477,7 +477,7 @@ namespace pelterio
                     "order by gh_order_afterdeal.goa_a_id desc", "AfterdealDetail", "helloyb");
                 // These totals cover all workers and days for the order and category, unlike the
                 // daily view, which filters by today and the current user.
-                foreach (DataRow dr in fas_data.Tables["AfterdealDetail"].Rows)
+                foreach (DataRow dr in dsAfterdealDetail.Tables["AfterdealDetail"].Rows)
                 {
                     if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_n_num"]))
                     {
@@ -498,7 +498,7 @@ namespace pelterio
                     }
                 }
                 // 当前已录入匹数加1
-                if ((num + 1 > gotNumber3))
+                if ((num + 1 > produceNum))
                 {
                     // The new piece adds 1 to the total. For example, with an order of 50 and 49
                     // recorded, 50 is not over 50 and the scan is accepted; with 50 recorded it is

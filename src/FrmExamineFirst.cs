@@ -644,25 +644,25 @@ namespace pelterio
 
 			// Advances to the next user and wraps to the first. If the current code is not found,
 			// the index stays 0, so the second entry is picked.
-			int result = userCodeIndex + 1;
+			int nextIndex = userCodeIndex + 1;
 			
-			if (!(result < GlobalManager.UserList.Count))
+			if (!(nextIndex < GlobalManager.UserList.Count))
 			{
-				result = 0;
+				nextIndex = 0;
 			}
 
-			string resultUser = GlobalManager.UserList[result].ToString();
+			string nextUser = GlobalManager.UserList[nextIndex].ToString();
 
-			string[] resultUserArray = resultUser.Split(new char[] { '|' });
+			string[] nextUserArray = nextUser.Split(new char[] { '|' });
 
 			// Entries are "code|name|group|machine". Any entry without exactly four parts is
 			// ignored.
-			if (resultUserArray.Length == 4)
+			if (nextUserArray.Length == 4)
 			{
-				GlobalManager.UserCode = resultUserArray[0];
-				GlobalManager.UserName = resultUserArray[1];
-				GlobalManager.UserGroup = resultUserArray[2];
-				GlobalManager.UserMachine = resultUserArray[3];
+				GlobalManager.UserCode = nextUserArray[0];
+				GlobalManager.UserName = nextUserArray[1];
+				GlobalManager.UserGroup = nextUserArray[2];
+				GlobalManager.UserMachine = nextUserArray[3];
 
 				button_changePeople.Text = GlobalManager.UserName;
 			}

@@ -48,8 +48,8 @@ namespace pelterio
 
         private void QueryPeopleDetailRecord()
         {
-            decimal totalMi = 0M;
-            decimal totalTiao = 0M;
+            decimal totalNum = 0M;
+            decimal totalPieceNum = 0M;
             // PieceNum is goa_n_num × got_n_number_11. For example, 1 匹 with got_n_number_11 = 4
             // gives 4 条. It is empty when no tech row joins, and is then counted as 0.
             DataSet ds = GlobalManager.GetDataSetFromDB("select gh_order_afterdeal.goa_a_id,gh_order_afterdeal.goa_t_barcode,gh_order_afterdeal.gpl_t_code,gh_order_afterdeal.gpl_t_colorNo,gh_order_afterdeal.goa_n_num,"
@@ -64,21 +64,21 @@ namespace pelterio
             {
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_n_num"]))
                 {
-                    totalMi = totalMi + decimal.Parse(dr["goa_n_num"].ToString());
+                    totalNum = totalNum + decimal.Parse(dr["goa_n_num"].ToString());
                 }
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["PieceNum"]))
                 {
-                    totalTiao = totalTiao + decimal.Parse(dr["PieceNum"].ToString());
+                    totalPieceNum = totalPieceNum + decimal.Parse(dr["PieceNum"].ToString());
                 }
             }
             // Rounding to whole numbers applies only to the display; the sums keep their decimals.
-            string deatil = "总共" + decimal.Round(totalMi, 0).ToString() + "匹 " + decimal.Round(totalTiao, 0).ToString() + "条";
+            string detail = "总共" + decimal.Round(totalNum, 0).ToString() + "匹 " + decimal.Round(totalPieceNum, 0).ToString() + "条";
             foreach (DataRow dr in ds.Tables["AfterdealDetail"].Rows)
             {
                 string barcode = string.Empty;
                 string gpl_t_code = string.Empty;
                 decimal num = 0M;
-                decimal tiao = 0M;
+                decimal pieceNum = 0M;
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_t_barcode"]))
                 {
                     barcode = dr["goa_t_barcode"].ToString();
@@ -93,11 +93,11 @@ namespace pelterio
                 }
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["PieceNum"]))
                 {
-                    tiao = decimal.Parse(dr["PieceNum"].ToString());
+                    pieceNum = decimal.Parse(dr["PieceNum"].ToString());
                 }
-                deatil = deatil + "\r\n" + barcode + " " + gpl_t_code + " " + decimal.Round(num, 0).ToString() + "匹 " + decimal.Round(tiao, 0).ToString() + "条";
+                detail = detail + "\r\n" + barcode + " " + gpl_t_code + " " + decimal.Round(num, 0).ToString() + "匹 " + decimal.Round(pieceNum, 0).ToString() + "条";
             }
-            this.textBox_detail.Text = deatil;
+            this.textBox_detail.Text = detail;
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace pelterio
                 gpl_a_id = -1;
                 gob_n_fan = -1;
                 gws_a_id = -1;
-                decimal gqqd_t_orderNum = 0;
+                decimal produceNum = 0;
                 // top 1 with gqqd_a_id desc takes the newest question-detail row for the barcode.
                 // gped_a_id comes from a left join on order, line and fan, so it stays -1 when no
                 // examine-detail row matches.
@@ -220,7 +220,7 @@ namespace pelterio
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(ds.Tables["MachineProduce"].Rows[0]["got_n_produceNum"]))
                     {
-                        gqqd_t_orderNum = decimal.Parse(ds.Tables["MachineProduce"].Rows[0]["got_n_produceNum"].ToString());
+                        produceNum = decimal.Parse(ds.Tables["MachineProduce"].Rows[0]["got_n_produceNum"].ToString());
                     }
                 }
                 if (gped_a_id < 0)
@@ -257,7 +257,7 @@ namespace pelterio
                 }
                 decimal totalGoaNum = 0;
                 decimal totalPieceNum = 0;
-                decimal gcqc_n_singleCostTime = 0;
+                decimal singleCostTime = 0;
                 DataSet dsDetail = GlobalManager.GetDataSetFromDB("select gh_order_afterdeal.goa_a_id,gh_order_afterdeal.goa_t_barcode,gh_order_afterdeal.gpl_t_code,gh_order_afterdeal.gpl_t_colorNo,gh_order_afterdeal.goa_n_num,"
                                                  + "gh_order_afterdeal.goa_n_num * gh_order_tech_1.got_n_number_11 as PieceNum,gh_order_afterdeal.goa_n_singleCostTime from gh_order_afterdeal "
                                                  + "left outer join gh_order_tech_1 on gh_order_tech_1.goi_a_id = gh_order_afterdeal.goi_a_id and gh_order_tech_1.gpl_a_id = gh_order_afterdeal.gpl_a_id where gh_order_afterdeal.goi_a_id = '"
@@ -274,11 +274,11 @@ namespace pelterio
                     }
                     // The single cost time comes from the newest row that has a nonzero value.
                     // Rows holding 0 do not stop the search.
-                    if (gcqc_n_singleCostTime == 0)
+                    if (singleCostTime == 0)
                     {
                         if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_n_singleCostTime"]))
                         {
-                            gcqc_n_singleCostTime = decimal.Parse(dr["goa_n_singleCostTime"].ToString());
+                            singleCostTime = decimal.Parse(dr["goa_n_singleCostTime"].ToString());
                         }
                     }
                 }
@@ -286,7 +286,7 @@ namespace pelterio
                 // line. With an order quantity of 10, 10 recorded gives 11 > 10 and is rejected,
                 // while 9 recorded gives 10 and is accepted. If got_n_produceNum is empty, the
                 // quantity stays 0 and every scan is rejected.
-                if (totalGoaNum + 1 > gqqd_t_orderNum)
+                if (totalGoaNum + 1 > produceNum)
                 {
                     GlobalManager.errorSound.Play();
                     GlobalManager.ShowMessage("已录入" + decimal.Round(totalGoaNum, 0).ToString() + "匹，超出订单数量");
@@ -301,8 +301,8 @@ namespace pelterio
                 string cmdStr = "insert into gh_order_afterdeal(goi_a_id,gpl_a_id,goi_t_code,gpl_t_code,gpl_t_colorNo,goa_t_item,goa_n_num,goa_t_remark,goa_d_deal,"
                                 + "goa_t_people,goa_d_update,goa_t_updatePeople,goa_n_singleCostTime,goa_n_totalCostTime,goa_t_barcode) select goi_a_id,gpl_a_id,goi_t_code,gpl_t_code,gpl_t_colorNo,"
                                 + "'条检匹数' as goa_t_item,'1' as goa_n_num,'' as goa_t_remark,convert(varchar(100),getDate(),23) as goa_d_deal,'" + EscapeSqlText(GlobalManager.UserName) + "' as goa_t_people,"
-                                + "getDate() as goa_d_update,'" + EscapeSqlText(GlobalManager.UserName) + "' as goa_t_updatePeople,'" + gcqc_n_singleCostTime.ToString() + "' as goa_n_singleCostTime,'"
-                                + gcqc_n_singleCostTime.ToString() + "' as goa_n_totalCostTime,gped_t_barcode as goa_t_barcode from gh_product_examinedetail where gped_a_id = " + gped_a_id;
+                                + "getDate() as goa_d_update,'" + EscapeSqlText(GlobalManager.UserName) + "' as goa_t_updatePeople,'" + singleCostTime.ToString() + "' as goa_n_singleCostTime,'"
+                                + singleCostTime.ToString() + "' as goa_n_totalCostTime,gped_t_barcode as goa_t_barcode from gh_product_examinedetail where gped_a_id = " + gped_a_id;
                 GlobalManager.ExecuteUpdate(cmdStr, "helloyb");
                 this.textBox_barcode.Text = string.Empty;
                 this.textBox_barcode.Focus();

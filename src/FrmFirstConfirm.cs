@@ -194,7 +194,7 @@ namespace pelterio
                 gpl_a_id = -1;
                 gob_n_fan = -1;
                 int gws_a_id = -1;
-                string sBlankCode = string.Empty;
+                string sProductCode = string.Empty;
                 string sColorCode = string.Empty;
                 // Takes the newest question-detail record for the barcode, the one with the
                 // highest gqqd_a_id. The subquery gives the examine-detail id with the same order
@@ -233,7 +233,7 @@ namespace pelterio
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(dr["gpl_t_code"]))
                     {
-                        sBlankCode = dr["gpl_t_code"].ToString();
+                        sProductCode = dr["gpl_t_code"].ToString();
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(dr["gpl_t_colorNo"]))
                     {
@@ -249,7 +249,7 @@ namespace pelterio
                 }
 
                 // Product and colour stay blank when their columns are null.
-                label_productInfo.Text = "品号: " + sBlankCode + " 颜色: " + sColorCode;
+                label_productInfo.Text = "品号: " + sProductCode + " 颜色: " + sColorCode;
 
                 dataSet = GlobalManager.GetDataSetFromDB("select gh_worksheet_main.gws_a_id,gh_worksheet_main.gul_a_id,gh_unit_list.gul_t_name from gh_worksheet_main left outer join gh_unit_list on gh_unit_list.gul_a_id = gh_worksheet_main.gul_a_id where gh_worksheet_main.goi_a_id = " + goi_a_id + " and gh_worksheet_main.gpl_a_id = " + gpl_a_id, "WorksheetMain", "YOUR_DB_SERVICE_KEY");
                 if(dataSet.Tables["WorksheetMain"].Rows.Count == 0)
@@ -271,7 +271,7 @@ namespace pelterio
                 for (int i = 0; i < dataSet.Tables["WorksheetMain"].Rows.Count; i++)
                 {
                     int iWsId = -1;
-                    int iMachienId = -1;
+                    int iMachineId = -1;
                     string sMachineName = string.Empty;
                     if (!GlobalManager.IsObjectNullOrEmpty(dataSet.Tables["WorksheetMain"].Rows[i]["gws_a_id"]))
                     {
@@ -279,7 +279,7 @@ namespace pelterio
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(dataSet.Tables["WorksheetMain"].Rows[i]["gul_a_id"]))
                     {
-                        iMachienId = int.Parse(dataSet.Tables["WorksheetMain"].Rows[i]["gul_a_id"].ToString());
+                        iMachineId = int.Parse(dataSet.Tables["WorksheetMain"].Rows[i]["gul_a_id"].ToString());
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(dataSet.Tables["WorksheetMain"].Rows[i]["gul_t_name"]))
                     {
@@ -288,7 +288,7 @@ namespace pelterio
                     // Ids are kept as strings, with -1 when the column is null. Later code parses
                     // them back and refuses a worksheet id below zero.
                     worksheetIdList.Add(iWsId.ToString());
-                    machineIdList.Add(iMachienId.ToString());
+                    machineIdList.Add(iMachineId.ToString());
                     // The 1-based prefix is the entry's position in the list, which is also its
                     // combo index.
                     this.comboBox_machine.Items.Add((i + 1).ToString() + " " + sMachineName);

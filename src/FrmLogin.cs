@@ -376,8 +376,8 @@ namespace pelterio
                 //超级管理员后台登陆
                 if ("ADMIN_PASSWORD_PLACEHOLDER".Equals(user_password.ToUpper()))
                 {
-                    pelterio.Setting.FrmSystemSetting ff = new pelterio.Setting.FrmSystemSetting();
-                    ff.Show();
+                    pelterio.Setting.FrmSystemSetting frm = new pelterio.Setting.FrmSystemSetting();
+                    frm.Show();
                     GlobalManager.LoginForm.Hide();
                     return;
                 }

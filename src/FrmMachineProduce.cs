@@ -374,8 +374,8 @@ namespace pelterio
 				}
 				label_machineProduceInfo.Text = strTmp;
 
-				DataSet ds1 = GlobalManager.GetDataSetFromDB("select gh_worksheet_main.gws_a_id,gh_worksheet_main.gul_a_id,gh_unit_list.gul_t_name from gh_worksheet_main left outer join gh_unit_list on gh_unit_list.gul_a_id = gh_worksheet_main.gul_a_id where gh_worksheet_main.goi_a_id = " + goi_a_id + " and gh_worksheet_main.gpl_a_id = " + gpl_a_id, "WorksheetMain", "YOUR_SERVICE_KEY");
-				if (ds1.Tables["WorksheetMain"].Rows.Count <= 0)
+				DataSet dsWorksheetMain = GlobalManager.GetDataSetFromDB("select gh_worksheet_main.gws_a_id,gh_worksheet_main.gul_a_id,gh_unit_list.gul_t_name from gh_worksheet_main left outer join gh_unit_list on gh_unit_list.gul_a_id = gh_worksheet_main.gul_a_id where gh_worksheet_main.goi_a_id = " + goi_a_id + " and gh_worksheet_main.gpl_a_id = " + gpl_a_id, "WorksheetMain", "YOUR_SERVICE_KEY");
+				if (dsWorksheetMain.Tables["WorksheetMain"].Rows.Count <= 0)
 				{
 					GlobalManager.ShowMessage("没有排机台生产计划");
 					textBox_barcode.Text = string.Empty;
@@ -388,22 +388,22 @@ namespace pelterio
 				// it, one entry per worksheet row.
 				comboBox_machine.Items.Clear();
 				comboBox_machine.Items.Add("");
-				for (int i=0; i<ds1.Tables["WorksheetMain"].Rows.Count; i++)
+				for (int i=0; i<dsWorksheetMain.Tables["WorksheetMain"].Rows.Count; i++)
 				{
 					Int32 gws_a_id = -1;
 					Int32 gul_a_id = -1;
 					string gul_t_name = string.Empty;
-					if (!GlobalManager.IsObjectNullOrEmpty(ds1.Tables["WorksheetMain"].Rows[i]["gws_a_id"]))
+					if (!GlobalManager.IsObjectNullOrEmpty(dsWorksheetMain.Tables["WorksheetMain"].Rows[i]["gws_a_id"]))
 					{
-						gws_a_id = Int32.Parse(ds1.Tables["WorksheetMain"].Rows[i]["gws_a_id"].ToString());
+						gws_a_id = Int32.Parse(dsWorksheetMain.Tables["WorksheetMain"].Rows[i]["gws_a_id"].ToString());
 					}
-					if (!GlobalManager.IsObjectNullOrEmpty(ds1.Tables["WorksheetMain"].Rows[i]["gul_a_id"]))
+					if (!GlobalManager.IsObjectNullOrEmpty(dsWorksheetMain.Tables["WorksheetMain"].Rows[i]["gul_a_id"]))
 					{
-						gul_a_id = Int32.Parse(ds1.Tables["WorksheetMain"].Rows[i]["gul_a_id"].ToString());
+						gul_a_id = Int32.Parse(dsWorksheetMain.Tables["WorksheetMain"].Rows[i]["gul_a_id"].ToString());
 					}
-					if (!GlobalManager.IsObjectNullOrEmpty(ds1.Tables["WorksheetMain"].Rows[i]["gul_t_name"]))
+					if (!GlobalManager.IsObjectNullOrEmpty(dsWorksheetMain.Tables["WorksheetMain"].Rows[i]["gul_t_name"]))
 					{
-						gul_t_name = ds1.Tables["WorksheetMain"].Rows[i]["gul_t_name"].ToString();
+						gul_t_name = dsWorksheetMain.Tables["WorksheetMain"].Rows[i]["gul_t_name"].ToString();
 					}
 					
 					worksheetIdList.Add(gws_a_id.ToString());
@@ -425,7 +425,7 @@ namespace pelterio
 					}
 				}
 				// With one worksheet row, index 1 is that row, since index 0 is the blank item.
-				if (1 == ds1.Tables["WorksheetMain"].Rows.Count)
+				if (1 == dsWorksheetMain.Tables["WorksheetMain"].Rows.Count)
 				{
 					comboBox_machine.SelectedIndex = 1;
 				}
@@ -630,20 +630,20 @@ namespace pelterio
 			// Sending is allowed only when at least one question detail row on the chosen
 			// worksheet has first-piece state 1. This applies to the machine's worksheet, not only
 			// to this barcode.
-			DataSet ds9 = GlobalManager.GetDataSetFromDB("select gws_a_id,gped_t_barcode,gqqd_i_firstFan_state,gqqd_d_firstFan_time,gqqd_t_firstFan_people from gh_qzl_questiondetail where gws_a_id = " + gws_a_id + " and gqqd_i_firstFan_state = 1", "MachineFirstConfirm", "YOUR_SERVICE_KEY");
-			if (ds9.Tables["MachineFirstConfirm"].Rows.Count <= 0)
+			DataSet dsMachineFirstConfirm = GlobalManager.GetDataSetFromDB("select gws_a_id,gped_t_barcode,gqqd_i_firstFan_state,gqqd_d_firstFan_time,gqqd_t_firstFan_people from gh_qzl_questiondetail where gws_a_id = " + gws_a_id + " and gqqd_i_firstFan_state = 1", "MachineFirstConfirm", "YOUR_SERVICE_KEY");
+			if (dsMachineFirstConfirm.Tables["MachineFirstConfirm"].Rows.Count <= 0)
 			{
 				GlobalManager.ShowMessage("机台首匹未确认，请联系班长确认");
 				return false;
 			}
 			Decimal gped_n_number_11 = got_n_number_11;
 			Decimal total_piece = 0;
-			DataSet ds4 = GlobalManager.GetDataSetFromDB("select isnull(sum(gbp_n_runNeedle),0) as gbp_n_runNeedle,(isnull(sum(gbp_n_leftPiece),0) + isnull(sum(gbp_n_rightPiece),0)) as gbp_n_piece from gh_barcode_produce where gped_a_id = '" + gped_a_id + "'", "InputNeedle", "YOUR_SERVICE_KEY");
-			if (ds4.Tables["InputNeedle"].Rows.Count > 0)
+			DataSet dsInputNeedle = GlobalManager.GetDataSetFromDB("select isnull(sum(gbp_n_runNeedle),0) as gbp_n_runNeedle,(isnull(sum(gbp_n_leftPiece),0) + isnull(sum(gbp_n_rightPiece),0)) as gbp_n_piece from gh_barcode_produce where gped_a_id = '" + gped_a_id + "'", "InputNeedle", "YOUR_SERVICE_KEY");
+			if (dsInputNeedle.Tables["InputNeedle"].Rows.Count > 0)
 			{
-				if (!GlobalManager.IsObjectNullOrEmpty(ds4.Tables["InputNeedle"].Rows[0]["gbp_n_piece"]))
+				if (!GlobalManager.IsObjectNullOrEmpty(dsInputNeedle.Tables["InputNeedle"].Rows[0]["gbp_n_piece"]))
 				{
-					total_piece = Decimal.Parse(ds4.Tables["InputNeedle"].Rows[0]["gbp_n_piece"].ToString());
+					total_piece = Decimal.Parse(dsInputNeedle.Tables["InputNeedle"].Rows[0]["gbp_n_piece"].ToString());
 				}
 			}
 			// Remaining pieces equal the planned total minus everything already recorded for this
@@ -728,10 +728,10 @@ namespace pelterio
 			string gut_t_name = string.Empty;
 			string gpl_t_unit = string.Empty;
 			string gpl_t_needleDistance = string.Empty;
-			DataSet ds3 = GlobalManager.GetDataSetFromDB("select god_a_id,gpl_a_id,gcl_a_id,gcl_t_name,goi_a_id,goi_t_code,gpl_t_series,gpl_t_code,gpl_t_colorNo,gut_t_name,gpl_t_unit,goi_t_principal,gpl_t_needleDistance from v_gh_order_product where goi_a_id = " + goi_a_id + " and gpl_a_id = " + gpl_a_id, "OrderProduct", "YOUR_SERVICE_KEY");
-			if (ds3.Tables["OrderProduct"].Rows.Count > 0)
+			DataSet dsOrderProduct = GlobalManager.GetDataSetFromDB("select god_a_id,gpl_a_id,gcl_a_id,gcl_t_name,goi_a_id,goi_t_code,gpl_t_series,gpl_t_code,gpl_t_colorNo,gut_t_name,gpl_t_unit,goi_t_principal,gpl_t_needleDistance from v_gh_order_product where goi_a_id = " + goi_a_id + " and gpl_a_id = " + gpl_a_id, "OrderProduct", "YOUR_SERVICE_KEY");
+			if (dsOrderProduct.Tables["OrderProduct"].Rows.Count > 0)
 			{
-				DataRow dr3 = ds3.Tables["OrderProduct"].Rows[0];
+				DataRow dr3 = dsOrderProduct.Tables["OrderProduct"].Rows[0];
 				if (!GlobalManager.IsObjectNullOrEmpty(dr3["gcl_a_id"]))
 				{
 					gcl_a_id = Int32.Parse(dr3["gcl_a_id"].ToString());
@@ -840,7 +840,7 @@ namespace pelterio
 			// written back include the piece counts just entered.
 			GlobalManager.ExecuteUpdate("insert into gh_barcode_produce(gbp_d_date,gul_a_id,gws_a_id,goi_a_id,gpl_a_id,gpl_t_code,gpl_t_colorNo,gbp_d_update,gbp_t_updatePeople,gob_t_barcode,gob_n_fan,gbp_t_needleDistance,gbp_n_fanPiece,gbp_n_fanNeedle,gbp_n_runNeedle,gbp_t_class,gbp_t_group,gbp_t_producePeople,gbp_d_startTime,gbp_d_endTime,gbp_n_costHour,gbp_n_leftPiece,gbp_n_rightPiece,gbp_n_produceFan,gbp_n_ineffectiveNeedle,gbp_n_totalNeedle,gbp_n_leftBadPiece,gbp_n_rightBadPiece,gped_a_id) values('" + gbp_d_date + "','" + gul_a_id + "','" + gws_a_id + "','" + goi_a_id + "','" + gpl_a_id + "','" + SqlEscape(gpl_t_code) + "','" + SqlEscape(gpl_t_colorNo) + "',getDate(),'" + SqlEscape(GlobalManager.UserName) + "','" + SqlEscape(gob_t_barcode) + "','" + gob_n_fan + "','" + SqlEscape(gbp_n_needleDistance) + "','" + gped_n_number_11 + "','" + gped_n_number_01 + "','" + gbp_n_runNeedle + "','" + gccd_t_class + "','" + SqlEscape(gbp_t_group) + "','" + SqlEscape(gbp_t_producePeople) + "','" + gbp_d_startTime + "','" + gbp_d_endTime + "','" + gbp_n_costHour + "','" + gbp_n_leftPiece + "','" + gbp_n_rightPiece + "','" + gbp_n_produceFan + "','" + gbp_n_ineffectiveNeedle + "','" + gbp_n_totalNeedle + "','" + gbp_n_leftBadPiece + "','" + gbp_n_rightBadPiece + "'," + gped_a_id + ")", "YOUR_SERVICE_KEY");
 			
-			DataSet ds6 = GlobalManager.GetDataSetFromDB("select gbp_a_id,gbp_d_startTime,gbp_t_producePeople,gbp_n_leftPiece,gbp_n_rightPiece,gbp_n_leftBadPiece,gbp_n_rightBadPiece from gh_barcode_produce where gped_a_id = " + gped_a_id + " order by gbp_d_startTime", "MachinePeople", "YOUR_SERVICE_KEY");
+			DataSet dsMachinePeople = GlobalManager.GetDataSetFromDB("select gbp_a_id,gbp_d_startTime,gbp_t_producePeople,gbp_n_leftPiece,gbp_n_rightPiece,gbp_n_leftBadPiece,gbp_n_rightBadPiece from gh_barcode_produce where gped_a_id = " + gped_a_id + " order by gbp_d_startTime", "MachinePeople", "YOUR_SERVICE_KEY");
 			ArrayList peopleList = new ArrayList();
 			Decimal gqqd_n_leftpiece = 0;
 			Decimal gqqd_n_rightPiece = 0;
@@ -849,7 +849,7 @@ namespace pelterio
 			// People are collected in order of first appearance by start time, without duplicates.
 			// The first four take slots 1 to 4 on the question detail. A fifth or later person
 			// still adds to the totals but gets no slot.
-			foreach (DataRow drTmp in ds6.Tables["MachinePeople"].Rows)
+			foreach (DataRow drTmp in dsMachinePeople.Tables["MachinePeople"].Rows)
 			{
 				if (!GlobalManager.IsObjectNullOrEmpty(drTmp["gbp_t_producePeople"]) && !peopleList.Contains(drTmp["gbp_t_producePeople"].ToString()))
 				{
@@ -859,7 +859,7 @@ namespace pelterio
 			for (int i=0; i<peopleList.Count; i++)
 			{
 				// A doubled single quote is also the escape inside DataTable.Select filters.
-				DataRow[] drs1 = ds6.Tables["MachinePeople"].Select("gbp_t_producePeople = '" + SqlEscape(peopleList[i].ToString()) + "'");
+				DataRow[] drs1 = dsMachinePeople.Tables["MachinePeople"].Select("gbp_t_producePeople = '" + SqlEscape(peopleList[i].ToString()) + "'");
 				Decimal subPiece1 = 0;
 				Decimal subPiece2 = 0;
 				Decimal subBadPiece1 = 0;
@@ -919,13 +919,13 @@ namespace pelterio
 			// Totals are rebuilt from all produce records on each query, so the question detail
 			// matches gh_barcode_produce even when records were added elsewhere. The label text
 			// built after this call still uses the values read before it.
-			DataSet ds10 = GlobalManager.GetDataSetFromDB("select gbp_a_id,gbp_d_startTime,gbp_t_producePeople,gbp_n_leftPiece,gbp_n_rightPiece,gbp_n_leftBadPiece,gbp_n_rightBadPiece from gh_barcode_produce where gped_a_id = " + gped_a_id + " order by gbp_d_startTime", "MachinePeople", "YOUR_SERVICE_KEY");
+			DataSet dsMachinePeople = GlobalManager.GetDataSetFromDB("select gbp_a_id,gbp_d_startTime,gbp_t_producePeople,gbp_n_leftPiece,gbp_n_rightPiece,gbp_n_leftBadPiece,gbp_n_rightBadPiece from gh_barcode_produce where gped_a_id = " + gped_a_id + " order by gbp_d_startTime", "MachinePeople", "YOUR_SERVICE_KEY");
 			ArrayList peopleList = new ArrayList();
 			Decimal gqqd_n_leftpiece = 0;
 			Decimal gqqd_n_rightPiece = 0;
 			Decimal gqqd_n_leftBadPiece = 0;
 			Decimal gqqd_n_rightBadPiece = 0;
-			foreach (DataRow drTmp in ds10.Tables["MachinePeople"].Rows)
+			foreach (DataRow drTmp in dsMachinePeople.Tables["MachinePeople"].Rows)
 			{
 				if (!GlobalManager.IsObjectNullOrEmpty(drTmp["gbp_t_producePeople"]) && !peopleList.Contains(drTmp["gbp_t_producePeople"].ToString()))
 				{
@@ -934,7 +934,7 @@ namespace pelterio
 			}
 			for (int i=0; i<peopleList.Count; i++)
 			{
-				DataRow[] drs1 = ds10.Tables["MachinePeople"].Select("gbp_t_producePeople = '" + SqlEscape(peopleList[i].ToString()) + "'");
+				DataRow[] drs1 = dsMachinePeople.Tables["MachinePeople"].Select("gbp_t_producePeople = '" + SqlEscape(peopleList[i].ToString()) + "'");
 				Decimal subPiece1 = 0;
 				Decimal subPiece2 = 0;
 				Decimal subBadPiece1 = 0;

@@ -375,7 +375,7 @@ namespace pelterio
         /// </summary>
         private bool IsSendIncomeDataOk()
         {
-            bool iSject = true;
+            bool isOk = true;
             if (pelterio.Common.GlobalManager.IsObjectNullOrEmpty(this.gmc_a_id_textBox.Text))
             {
                 pelterio.Common.GlobalManager.ShowMessage("物料ID不能为空");
@@ -447,7 +447,7 @@ namespace pelterio
                     return false;
                 }
             }
-            return iSject;
+            return isOk;
         }
 
         private void SendIncomeData()

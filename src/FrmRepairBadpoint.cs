@@ -42,7 +42,7 @@ namespace pelterio
 			decimal badpoint = 0;
 			DataSet dataset = GlobalManager.GetDataSetFromDB("select gped_a_id,gped_d_repairBadpoint,gped_t_barcode,gpl_t_code from gh_product_examinedetail where gped_d_repair = convert(varchar(100),getDate(),23) and gped_d_repairPeople = '" + (GlobalManager.UserName ?? string.Empty).Replace("'", "''") + "' order by gped_a_id desc","RepairBadpointDetail","helloyb");
 			DataRow drSum;
-			string show,gpl_barcode,gpl_colorNo;
+			string show,barcode,productCode;
 			decimal gped_d_repairBadpoint;
 			foreach(DataRow dr in dataset.Tables["RepairBadpointDetail"].Rows)
 			{
@@ -57,22 +57,22 @@ namespace pelterio
 			foreach(DataRow dr in dataset.Tables["RepairBadpointDetail"].Rows)
 			{
 				drSum = (DataRow)dr;
-				gpl_barcode = string.Empty;
-				gpl_colorNo = string.Empty;
+				barcode = string.Empty;
+				productCode = string.Empty;
 				gped_d_repairBadpoint = 0;
 				if(!GlobalManager.IsObjectNullOrEmpty(drSum["gped_t_barcode"]))
 				{
-					gpl_barcode = drSum["gped_t_barcode"].ToString();
+					barcode = drSum["gped_t_barcode"].ToString();
 				}
 				if(!GlobalManager.IsObjectNullOrEmpty(drSum["gpl_t_code"]))
 				{
-					gpl_colorNo = drSum["gpl_t_code"].ToString();
+					productCode = drSum["gpl_t_code"].ToString();
 				}
 				if(!GlobalManager.IsObjectNullOrEmpty(drSum["gped_d_repairBadpoint"]))
 				{
 					gped_d_repairBadpoint = decimal.Parse(drSum["gped_d_repairBadpoint"].ToString());
 				}
-				show = show + "\r\n" + gpl_barcode + " " + gpl_colorNo + " " + decimal.Round(gped_d_repairBadpoint,0).ToString() + "疵点";
+				show = show + "\r\n" + barcode + " " + productCode + " " + decimal.Round(gped_d_repairBadpoint,0).ToString() + "疵点";
 			}
 			textBox_detail.Text = show;
 		}

@@ -470,9 +470,9 @@ namespace pelterio
                     return;
                 }
 
-                int num1 = startNeedle / 10000000;
+                int startNeedleWraps = startNeedle / 10000000;
                 
-                int runNeedle = num1*10000000 + endNeedle - startNeedle;
+                int runNeedle = startNeedleWraps*10000000 + endNeedle - startNeedle;
                 if (runNeedle < 0)
                 {
                     runNeedle = runNeedle + 10000000;
