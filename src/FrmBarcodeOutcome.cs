@@ -262,7 +262,7 @@ namespace pelterio
                 }
                 else
                 {
-                    if (!(gcl_a_id == int.Parse(dr["gcl_a_id"].ToString())))
+                    if (gcl_a_id != int.Parse(dr["gcl_a_id"].ToString()))
                     {
                         GlobalManager.errorSound.Play();
                         GlobalManager.ShowMessage("必须发往同一客户");

@@ -240,8 +240,8 @@ namespace pelterio
             {
                 string barcode = string.Empty;
                 string productCode = string.Empty;
-                decimal num = new decimal(0);
-                decimal tempPieceNum = new decimal(0);
+                decimal num = 0;
+                decimal pieceNum = 0;
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_t_barcode"]))
                 {
                     barcode = dr["goa_t_barcode"].ToString();
@@ -256,11 +256,11 @@ namespace pelterio
                 }
                 if (!GlobalManager.IsObjectNullOrEmpty(dr["PieceNum"]))
                 {
-                    tempPieceNum = decimal.Parse(dr["PieceNum"].ToString());
+                    pieceNum = decimal.Parse(dr["PieceNum"].ToString());
                 }
                 // There is one line per record, newest first, with empty fields left blank and
                 // missing numbers shown as 0.
-                detail = detail + "\r\n" + barcode + " " + productCode + " " + decimal.Round(num, 0).ToString() + "匹 " + decimal.Round(tempPieceNum, 0).ToString() + "条";
+                detail = detail + "\r\n" + barcode + " " + productCode + " " + decimal.Round(num, 0).ToString() + "匹 " + decimal.Round(pieceNum, 0).ToString() + "条";
             }
             this.textBox_detail.Text = detail;
         }
@@ -344,7 +344,7 @@ namespace pelterio
                     return;
                 }
                 // 8 matches the text box MaxLength. Shorter input is rejected and cleared.
-                if (!(this.textBox_barcode.Text.Length == 8))
+                if (this.textBox_barcode.Text.Length != 8)
                 {
                     GlobalManager.ShowMessage("条码长度必须为8");
                     this.textBox_barcode.Text = string.Empty;
@@ -445,7 +445,7 @@ namespace pelterio
                     if (!GlobalManager.IsObjectNullOrEmpty(af_data.Tables["Afterdeal"].Rows[0]["goa_d_deal"]))
                     {
                         // The direct cast expects the column to come back as a date value.
-                        scanDate = (DateTime)(af_data.Tables["Afterdeal"].Rows[0]["goa_d_deal"]);
+                        scanDate = (DateTime)af_data.Tables["Afterdeal"].Rows[0]["goa_d_deal"];
                     }
                     GlobalManager.errorSound.Play();
                     GlobalManager.ShowMessage(scanPeople + scanDate.ToString("yyyy-MM-dd") + "已扫描");
@@ -454,9 +454,9 @@ namespace pelterio
                     return;
                 }
                 //检查是否超数量
-                decimal num = new decimal(0);
-                decimal pieceNum = new decimal(0);
-                decimal singleCostTime = new decimal(0);
+                decimal num = 0;
+                decimal pieceNum = 0;
+                decimal singleCostTime = 0;
                 //获取已录入数量
                 DataSet dsAfterdealDetail = GlobalManager.GetDataSetFromDB(
                     "select " +
@@ -489,7 +489,7 @@ namespace pelterio
                     }
                     // Rows arrive newest first, so this takes the first non-zero cost time found.
                     // If none is found it stays 0 and the new record gets 0.
-                    if (singleCostTime == new decimal(0))
+                    if (singleCostTime == 0)
                     {
                         if (!GlobalManager.IsObjectNullOrEmpty(dr["goa_n_singleCostTime"]))
                         {
@@ -498,7 +498,7 @@ namespace pelterio
                     }
                 }
                 // 当前已录入匹数加1
-                if ((num + 1 > produceNum))
+                if (num + 1 > produceNum)
                 {
                     // The new piece adds 1 to the total. For example, with an order of 50 and 49
                     // recorded, 50 is not over 50 and the scan is accepted; with 50 recorded it is
@@ -622,7 +622,7 @@ namespace pelterio
             // The list wraps around: with 3 users, index 2 goes to 0. The list must not be empty,
             // because index 0 is read unconditionally.
             int nextIndex = curIndex + 1;
-            if (!(nextIndex < GlobalManager.UserList.Count))
+            if (nextIndex >= GlobalManager.UserList.Count)
             {
                 nextIndex = 0;
             }

@@ -466,7 +466,7 @@ namespace pelterio
 				{
 					DataSet dsConfirm = GlobalManager.GetDataSetFromDB("select gws_a_id,gped_t_barcode,gqqd_i_firstFanExamine_state,gqqd_d_firstFanExamine_time,gqqd_t_firstFanExamine_people from gh_qzl_questiondetail where gws_a_id = " + gws_a_id.ToString() + " and gqqd_i_firstFanExamine_state = 1","ExamineFirstConfirm","helloyb");
 
-					if (!(dsConfirm.Tables["ExamineFirstConfirm"].Rows.Count > 0))
+					if (dsConfirm.Tables["ExamineFirstConfirm"].Rows.Count == 0)
 					{
 						GlobalManager.ShowMessage("生胚首匹未确认，请联系班长确认");
 						
@@ -524,20 +524,18 @@ namespace pelterio
 			}
 			#endregion
 
-			decimal dGped_n_badpoint1_One = decimal.Zero;
-			decimal dGped_n_badpoint1_Two = decimal.Zero;
-			decimal dGped_n_badpoint1_Three = decimal.Zero;
+			decimal dGped_n_badpoint1 = decimal.Zero;
 
 			if (!GlobalManager.IsObjectNullOrEmpty(gped_n_badpoint1_textBox.Text))
 			{
-				dGped_n_badpoint1_One = decimal.Parse(gped_n_badpoint1_textBox.Text);
+				dGped_n_badpoint1 = decimal.Parse(gped_n_badpoint1_textBox.Text);
 			}
 
 			#region 计算需修复疵点和不需修复疵点
 			// The stored total is the existing gped_n_badpoint2 plus the newly entered
 			// first-inspection count. Both shift shares and the repair figure derive from this
 			// sum.
-			decimal dGped_n_badpoint = dGped_n_badpoint2 + dGped_n_badpoint1_One;
+			decimal dGped_n_badpoint = dGped_n_badpoint2 + dGped_n_badpoint1;
 			
 			decimal dGbp_n_runNeedle_A = decimal.Zero;
 			decimal dGbp_n_runNeedle_B = decimal.Zero;
@@ -608,7 +606,7 @@ namespace pelterio
 			// gped_d_repairBadpoint is round(repair level * total). Example: level 1.5, total 7
 			// gives 10.5, which rounds to 10. Style 23 stores the date as yyyy-mm-dd, the same
 			// form IsSendExamineDataOk compares against sServerTime.
-			string SqlCommand = "update gh_product_examinedetail set gped_d_updateTime = getDate(),gped_t_updatePeople = '" + SqlEscape(GlobalManager.UserName) + "',gped_t_people = '" + SqlEscape(GlobalManager.UserName) + "',gped_t_examine_group = '" + SqlEscape(GlobalManager.UserGroup) + "',gped_d_productExamine = convert(varchar(100),getDate(),23),gped_n_badpoint1 = '" + dGped_n_badpoint1_One.ToString() + "',gped_t_remark = '',gped_n_repairHardLevel = '" + dGot_n_repairHardLevel.ToString() + "',gped_d_repairBadpoint_1 = '" + dGped_d_repairBadpoint_1.ToString() + "',gped_d_repairBadpoint_2 = '" + dGped_d_repairBadpoint_2.ToString() + "',gped_d_repairBadpoint = '" + decimal.Round(dGot_n_repairHardLevel * dGped_n_badpoint, 0).ToString() + "',gped_n_badpoint = '" + dGped_n_badpoint.ToString() + "' where gped_a_id = " + gped_a_id.ToString();
+			string SqlCommand = "update gh_product_examinedetail set gped_d_updateTime = getDate(),gped_t_updatePeople = '" + SqlEscape(GlobalManager.UserName) + "',gped_t_people = '" + SqlEscape(GlobalManager.UserName) + "',gped_t_examine_group = '" + SqlEscape(GlobalManager.UserGroup) + "',gped_d_productExamine = convert(varchar(100),getDate(),23),gped_n_badpoint1 = '" + dGped_n_badpoint1.ToString() + "',gped_t_remark = '',gped_n_repairHardLevel = '" + dGot_n_repairHardLevel.ToString() + "',gped_d_repairBadpoint_1 = '" + dGped_d_repairBadpoint_1.ToString() + "',gped_d_repairBadpoint_2 = '" + dGped_d_repairBadpoint_2.ToString() + "',gped_d_repairBadpoint = '" + decimal.Round(dGot_n_repairHardLevel * dGped_n_badpoint, 0).ToString() + "',gped_n_badpoint = '" + dGped_n_badpoint.ToString() + "' where gped_a_id = " + gped_a_id.ToString();
 
 			GlobalManager.ExecuteUpdate(SqlCommand,"helloyb");
 
@@ -646,7 +644,7 @@ namespace pelterio
 			// the index stays 0, so the second entry is picked.
 			int nextIndex = userCodeIndex + 1;
 			
-			if (!(nextIndex < GlobalManager.UserList.Count))
+			if (nextIndex >= GlobalManager.UserList.Count)
 			{
 				nextIndex = 0;
 			}

@@ -577,14 +577,14 @@ namespace pelterio
                 GlobalManager.ShowMessage("补绣人员不能为空");
                 return false;
             }
-            decimal gped_n_badpoint2 = new decimal(0.0);
+            decimal gped_n_badpoint2 = 0;
             if (!GlobalManager.IsObjectNullOrEmpty(gped_n_badpoint2_textBox.Text))
             {
                 gped_n_badpoint2 = decimal.Parse(gped_n_badpoint2_textBox.Text);
             }
             // Accepts 0 up to, but not including, 100, and an empty box counts as 0. Non-numeric
             // text makes decimal.Parse throw, which the caller reports as a send error.
-            if (gped_n_badpoint2 < new decimal(0) || gped_n_badpoint2 >= new decimal(100))
+            if (gped_n_badpoint2 < 0 || gped_n_badpoint2 >= 100)
             {
                 GlobalManager.ShowMessage("二检疵点必须在0-100之间");
                 return false;
@@ -598,8 +598,8 @@ namespace pelterio
 
             // The first-check count and the hard level are read again from the database rather
             // than taken from the labels. Both stay 0 if the row is not found.
-            decimal gped_n_badpoint1 = new decimal(0.0);
-            decimal got_n_repairHardLevel = new decimal(0.0);
+            decimal gped_n_badpoint1 = 0;
+            decimal got_n_repairHardLevel = 0;
             string sql = "select top 1 gped_a_id,gped_d_productExamine,gped_n_badpoint1,(select got_n_repairHardLevel from gh_order_tech_1 where gh_order_tech_1.goi_a_id = gh_product_examinedetail.goi_a_id and gh_order_tech_1.gpl_a_id = gh_product_examinedetail.gpl_a_id) as got_n_repairHardLevel from gh_product_examinedetail where gped_a_id = " + gped_a_id.ToString() + " order by gped_a_id desc";
             DataSet dataSet_ProductExamine = GlobalManager.GetDataSetFromDB(sql, "ProductExamine", "helloyb");
             if (dataSet_ProductExamine.Tables["ProductExamine"].Rows.Count >= 1)
@@ -614,9 +614,9 @@ namespace pelterio
                 }
             }
 
-            decimal gped_n_badpoint2 = new decimal(0.0);
-            decimal gped_d_repairBadpoint2_1 = new decimal(0.0);
-            decimal gped_d_repairBadpoint2_2 = new decimal(0.0);
+            decimal gped_n_badpoint2 = 0;
+            decimal gped_d_repairBadpoint2_1 = 0;
+            decimal gped_d_repairBadpoint2_2 = 0;
             if (!GlobalManager.IsObjectNullOrEmpty(gped_n_badpoint2_textBox.Text))
             {
                 gped_n_badpoint2 = decimal.Parse(gped_n_badpoint2_textBox.Text);
@@ -625,8 +625,8 @@ namespace pelterio
             // second-check count alone.
             decimal gob_n_badpoint = gped_n_badpoint1 + gped_n_badpoint2;
 
-            decimal gbp_n_runNeedleA = new decimal(0.0);
-            decimal gbp_n_runNeedleB = new decimal(0.0);
+            decimal gbp_n_runNeedleA = 0;
+            decimal gbp_n_runNeedleB = 0;
             int gbp_a_idA = -1;
             int gbp_a_idB = -1;
             // An aggregate without GROUP BY always returns one row, with NULL sum and min when
@@ -657,7 +657,7 @@ namespace pelterio
                 }
             }
 
-            if (gbp_n_runNeedleA > new decimal(0) && gbp_n_runNeedleB > new decimal(0))
+            if (gbp_n_runNeedleA > 0 && gbp_n_runNeedleB > 0)
             {
                 // The total is split by each shift's share of stitches. B gets the total minus A's
                 // rounded share, so the two always add up to the total. decimal.Round rounds
@@ -671,11 +671,11 @@ namespace pelterio
             {
                 // When only one shift has stitches, it takes the whole total. When neither has
                 // any, both shares stay 0.
-                if (gbp_n_runNeedleA > new decimal(0) && gbp_n_runNeedleB == new decimal(0))
+                if (gbp_n_runNeedleA > 0 && gbp_n_runNeedleB == 0)
                 {
                     gped_d_repairBadpoint2_1 = decimal.Round(gob_n_badpoint, 0);
                 }
-                if (gbp_n_runNeedleA == new decimal(0) && gbp_n_runNeedleB > new decimal(0))
+                if (gbp_n_runNeedleA == 0 && gbp_n_runNeedleB > 0)
                 {
                     gped_d_repairBadpoint2_2 = decimal.Round(gob_n_badpoint, 0);
                 }

@@ -428,7 +428,7 @@ namespace pelterio
                         }
                         else
                         {
-                            if (gmidDNum > this.needIncomeNum + needIncomeNum * Convert.ToDecimal(0.5))
+                            if (gmidDNum > this.needIncomeNum + needIncomeNum * 0.5M)
                             {
                                 pelterio.Common.GlobalManager.ShowMessage("入库数量超出范围");
                                 return false;

@@ -164,7 +164,7 @@ namespace pelterio
                 }
 
                 // Matches the box's MaxLength of 8.
-                if (!(this.textBox_barcode.Text.Length == 8))
+                if (this.textBox_barcode.Text.Length != 8)
                 {
                     Common.GlobalManager.ShowMessage("条码长度必须为8");
                     this.textBox_barcode.Text = string.Empty;
@@ -432,7 +432,7 @@ namespace pelterio
 
             if (dsInstock.Tables["MaterialInstock"].Rows.Count > 0)
             {
-                System.Data.DataRow dr = dsInstock.Tables["MaterialInstock"].Rows[0];
+                DataRow dr = dsInstock.Tables["MaterialInstock"].Rows[0];
 
                 if (!Common.GlobalManager.IsObjectNullOrEmpty(dr["gmid_d_num"]))
                 {

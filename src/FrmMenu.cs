@@ -468,7 +468,7 @@ namespace pelterio
                     "(select top 1 gul_t_name from gh_barcode_produce left outer join gh_unit_list on gh_unit_list.gul_a_id = gh_barcode_produce.gul_a_id " +
                     "where gh_barcode_produce.gbp_t_producePeople = gh_emp_info.gei_t_name order by gbp_a_id desc) as gul_t_name " +
                     "from gh_emp_info " +
-                    "where gei_t_code = '" + textBox_userCode.Text.Replace("'", "''") + "' and gei_t_pass = '" + GlobalManager.Encrypt(textBox_password.Text).Replace("'", "''") + "' and gbi_a_id in " + gbi_a_id.ToString(),
+                    "where gei_t_code = '" + textBox_userCode.Text.Replace("'", "''") + "' and gei_t_pass = '" + GlobalManager.Encrypt(textBox_password.Text).Replace("'", "''") + "' and gbi_a_id in " + gbi_a_id,
                     "User", "helloyb");
 
                 if (dataSet.Tables["User"].Rows.Count < 1)

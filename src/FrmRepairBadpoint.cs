@@ -41,36 +41,33 @@ namespace pelterio
 			decimal sum = 0;
 			decimal badpoint = 0;
 			DataSet dataset = GlobalManager.GetDataSetFromDB("select gped_a_id,gped_d_repairBadpoint,gped_t_barcode,gpl_t_code from gh_product_examinedetail where gped_d_repair = convert(varchar(100),getDate(),23) and gped_d_repairPeople = '" + (GlobalManager.UserName ?? string.Empty).Replace("'", "''") + "' order by gped_a_id desc","RepairBadpointDetail","helloyb");
-			DataRow drSum;
 			string show,barcode,productCode;
 			decimal gped_d_repairBadpoint;
 			foreach(DataRow dr in dataset.Tables["RepairBadpointDetail"].Rows)
 			{
-				drSum = (DataRow)dr;
 				sum ++;
-				if(!GlobalManager.IsObjectNullOrEmpty(drSum["gped_d_repairBadpoint"]))
+				if(!GlobalManager.IsObjectNullOrEmpty(dr["gped_d_repairBadpoint"]))
 				{
-					badpoint = badpoint + decimal.Parse(drSum["gped_d_repairBadpoint"].ToString());
+					badpoint = badpoint + decimal.Parse(dr["gped_d_repairBadpoint"].ToString());
 				}
 			}
 			show = "总共" + decimal.Round(sum,0).ToString() + "匹 " + decimal.Round(badpoint,0).ToString() + "疵点";
 			foreach(DataRow dr in dataset.Tables["RepairBadpointDetail"].Rows)
 			{
-				drSum = (DataRow)dr;
 				barcode = string.Empty;
 				productCode = string.Empty;
 				gped_d_repairBadpoint = 0;
-				if(!GlobalManager.IsObjectNullOrEmpty(drSum["gped_t_barcode"]))
+				if(!GlobalManager.IsObjectNullOrEmpty(dr["gped_t_barcode"]))
 				{
-					barcode = drSum["gped_t_barcode"].ToString();
+					barcode = dr["gped_t_barcode"].ToString();
 				}
-				if(!GlobalManager.IsObjectNullOrEmpty(drSum["gpl_t_code"]))
+				if(!GlobalManager.IsObjectNullOrEmpty(dr["gpl_t_code"]))
 				{
-					productCode = drSum["gpl_t_code"].ToString();
+					productCode = dr["gpl_t_code"].ToString();
 				}
-				if(!GlobalManager.IsObjectNullOrEmpty(drSum["gped_d_repairBadpoint"]))
+				if(!GlobalManager.IsObjectNullOrEmpty(dr["gped_d_repairBadpoint"]))
 				{
-					gped_d_repairBadpoint = decimal.Parse(drSum["gped_d_repairBadpoint"].ToString());
+					gped_d_repairBadpoint = decimal.Parse(dr["gped_d_repairBadpoint"].ToString());
 				}
 				show = show + "\r\n" + barcode + " " + productCode + " " + decimal.Round(gped_d_repairBadpoint,0).ToString() + "疵点";
 			}
@@ -291,8 +288,7 @@ namespace pelterio
             for(int i=0;i<GlobalManager.UserList.Count;i++)
             {
                 string temp = GlobalManager.UserList[i].ToString();
-                char[] charArray = new char[1]; charArray[0] = '|';
-                string[] userInfo = temp.Split(charArray);
+                string[] userInfo = temp.Split('|');
                 if(userInfo.Length == 4)
                 {
                     if(GlobalManager.UserCode.Equals(userInfo[0]))
@@ -308,8 +304,7 @@ namespace pelterio
                 indexTo = 0;
             }
             string s = GlobalManager.UserList[indexTo].ToString();
-            char[] splitChar = new char[1]; splitChar[0] = '|';
-            string[] curUserInfo = s.Split(splitChar);
+            string[] curUserInfo = s.Split('|');
             if(curUserInfo.Length == 4)
             {
                 GlobalManager.UserCode = curUserInfo[0];

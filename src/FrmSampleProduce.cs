@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using pelterio.Common;
 using System.Data;
-using System.Web;
 
 namespace pelterio
 {
