@@ -380,7 +380,7 @@ namespace pelterio
                 gob_n_fan = -1;
                 string gpl_t_code = string.Empty;
                 string gpl_t_colorNo = string.Empty;
-                string manufactureNo = string.Empty;
+                string gqqd_t_machine = string.Empty;
                 string gped_n_badpoint1 = string.Empty;
                 string gped_n_badpoint2 = string.Empty;
                 string gped_d_repairPeople = string.Empty;
@@ -427,7 +427,7 @@ namespace pelterio
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(dr["gqqd_t_machine"]))
                     {
-                        manufactureNo = dr["gqqd_t_machine"].ToString();
+                        gqqd_t_machine = dr["gqqd_t_machine"].ToString();
                     }
                     if (!GlobalManager.IsObjectNullOrEmpty(dr["gped_d_repairPeople"]))
                     {
